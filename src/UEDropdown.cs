@@ -1,0 +1,100 @@
+using DG.Tweening;
+using UEngine;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DRABELIA
+{
+    [RequireComponent(typeof(Dropdown))]
+    public class UEDropdown : UEElement
+    {
+        Dropdown _dropdown;
+        public Dropdown dropdown
+        {
+            get
+            {
+                if (_dropdown == null)
+                {
+                    _dropdown = GetComponent<Dropdown>();
+                }
+                return _dropdown;
+            }
+        }
+
+        public int value
+        {
+            get
+            {
+                return dropdown.value;
+            }
+            set
+            {
+                dropdown.value = value;
+            }
+        }
+
+        public string dropSound;
+        public string itemSelectedSound;
+        public string scrollviewMoveSound;
+        public override void FillContent()
+        {
+            base.FillContent();
+
+            AddClickAction((obj) =>
+            {
+                var soundKeySelf = soundKey;
+                if (!string.IsNullOrEmpty(dropSound))
+                {
+                    soundKeySelf = dropSound;
+                }
+                PlaySoundByName(soundKeySelf);
+            });
+
+            if (dropdown.template != null)
+            {
+                var rect = dropdown.template.GetComponent<ScrollRect>();
+                if (rect != null)
+                {
+                    rect.onValueChanged.AddListener((value) =>
+                    {
+                        var soundKeySelf = soundKey;
+
+                        if (!string.IsNullOrEmpty(scrollviewMoveSound))
+                        {
+                            soundKeySelf = scrollviewMoveSound;
+                        }
+                        PlaySoundByName(soundKeySelf);
+                    });
+                }
+            }
+
+            dropdown.onValueChanged.AddListener((index) =>
+          {
+              var soundKeySelf = soundKey;
+
+              if (!string.IsNullOrEmpty(itemSelectedSound))
+              {
+                  soundKeySelf = itemSelectedSound;
+              }
+              PlaySoundByName(soundKeySelf);
+          });
+        }
+
+        public void AddValueChangedAction(UnityEngine.Events.UnityAction<int> action)
+        {
+            if (dropdown != null)
+            {
+                dropdown.onValueChanged.RemoveListener(action);
+                dropdown.onValueChanged.AddListener(action);
+            }
+        }
+
+        public void RemoveValueChangedAction(UnityEngine.Events.UnityAction<int> action)
+        {
+            if (dropdown != null)
+            {
+                dropdown.onValueChanged.RemoveListener(action);
+            }
+        }
+    }
+}

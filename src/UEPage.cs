@@ -1,0 +1,91 @@
+/*
+ * A page element that carries an id, an optional open parameter and serialized bgm and state
+ * strings, and sets its drawing order through a Canvas on its own object; Show, Hide and the audio
+ * hooks are empty virtuals for subclasses.
+ */
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace DRABELIA
+{
+	public class UEPage : UEElement
+	{
+		public int pageId { get; set; }
+
+		public object openParam { get; set; }
+
+		public void SetPageInfo(int id)
+		{
+			this.pageId = id;
+		}
+
+		/// <summary>
+		/// Adds a Canvas if there is none and overrides sorting, so this page draws at the given
+		/// order instead of its parent's.
+		/// </summary>
+		public void SetCanvasOrder(int order)
+		{
+			this._canvas = base.gameObject.GetOrAddComponent<Canvas>();
+			this._canvas.overrideSorting = true;
+			this._canvas.sortingOrder = order;
+		}
+
+		/// <summary>
+		/// Ensures a Canvas exists. With overrideSorting on it returns that canvas's order;
+		/// otherwise it returns the order of the Canvas that GetComponentInParent finds, or 0 if
+		/// there is none.
+		/// </summary>
+		public int GetCanvasOrder()
+		{
+			this._canvas = base.gameObject.GetOrAddComponent<Canvas>();
+			bool overrideSorting = this._canvas.overrideSorting;
+			int result;
+			if (overrideSorting)
+			{
+				result = this._canvas.sortingOrder;
+			}
+			else
+			{
+				Canvas componentInParent = base.GetComponentInParent<Canvas>();
+				bool flag = componentInParent != null;
+				if (flag)
+				{
+					result = componentInParent.sortingOrder;
+				}
+				else
+				{
+					result = 0;
+				}
+			}
+			return result;
+		}
+
+		public override void FillContent()
+		{
+			base.FillContent();
+		}
+
+		public virtual void Hide()
+		{
+		}
+
+		public virtual void Show()
+		{
+		}
+
+		public virtual void PlayOpenAudio()
+		{
+		}
+
+		public virtual void PlayCloseAudio()
+		{
+		}
+
+		public string bgm;
+
+		public string enterState;
+
+		public string exitState;
+	}
+}

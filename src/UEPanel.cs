@@ -1,0 +1,6 @@
+namespace DRABELIA
+{
+	public class UEPanel : UEElement
+	{
+	}
+}
