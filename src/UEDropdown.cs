@@ -1,5 +1,4 @@
 using DG.Tweening;
-using UEngine;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,7 +39,7 @@ namespace DRABELIA
         {
             base.FillContent();
 
-            AddClickAction((obj) =>
+            AddClickAction((GameObject obj) =>
             {
                 var soundKeySelf = soundKey;
                 if (!string.IsNullOrEmpty(dropSound))

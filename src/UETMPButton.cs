@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using TMPro;
-using UEngine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -73,9 +73,9 @@ namespace DRABELIA
         /// Start the tweening operation.
         /// </summary>
 
-        static public UETweenPosition Begin(GameObject go, float duration, Vector3 pos)
+        static public UETweenScale Begin(GameObject go, float duration, Vector3 pos)
         {
-            UETweenPosition comp = UETweener.Begin<UETweenPosition>(go, duration, 0f);
+            UETweenScale comp = UETweener.Begin<UETweenScale>(go, duration, 0f);
             comp.from = comp.value;
             comp.to = pos;
 
@@ -87,9 +87,9 @@ namespace DRABELIA
             return comp;
         }
 
-        static public UETweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
+        static public UETweenScale Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
         {
-            UETweenPosition comp = UETweener.Begin<UETweenPosition>(go, duration, 0f);
+            UETweenScale comp = UETweener.Begin<UETweenScale>(go, duration, 0f);
             comp.worldSpace = worldSpace;
             comp.from = comp.value;
             comp.to = pos;

@@ -2,7 +2,7 @@
  * Holds the designer-edited controller asset: a ScriptableObject owning named controllers, each
  * owning an ordered list of tabs, each tab holding plain serialized action records. Every level's
  * constructor seeds one child, so a fresh asset already holds controller c0 with tab tab0 and one
- * None action. Adding with an empty name picks an auto name, prefix plus the lowest free number,
+ * Display action. Adding with an empty name picks an auto name, prefix plus the lowest free number,
  * and any add whose name already exists is refused with a logged error.
  */
 using System;
@@ -13,18 +13,6 @@ using UnityEngine;
 
 namespace DRABELIA
 {
-/// <summary>
-/// 自动播放时间类型
-/// </summary>
-public enum AutoPlayTimingType
-{
-    //打开界面时
-    OnCreate,
-    //销毁界面时
-    OnDestroy,
-}
-
-
 [CreateAssetMenu(menuName = "UE/UEControllerData",fileName = "UEControllerData",order =1)]
 public class UEControllerData : ScriptableObject
 {
@@ -254,7 +242,7 @@ public class ControllerTabData
     public bool ignore;
 
     /// <summary>
-    /// Seeds one UIActionData whose actionType defaults to None, the first enum member, so a new
+    /// Seeds one UIActionData whose actionType defaults to Display, the first enum member, so a new
     /// tab never has an empty action list.
     /// </summary>
     public ControllerTabData()
@@ -264,44 +252,6 @@ public class ControllerTabData
             uiActionData.Add(new UIActionData());
         }
     }
-}
-
-//控制器动作类型
-public enum UIActionType
-{
-    //无动作
-    None,
-
-    //等待动画
-    Wait,
-    //跳转一个控制器
-    ChangeController,
-    //打开窗口
-    OpenPanel,
-    //关闭窗口
-    ClosePanel,
-    //播放动效
-    SetEffect,
-    //播放声音
-    SetAudio,
-    //设置灰度值
-    SetGray,
-    //播放传动画设置的动画
-    PlayTransAnim,
-    //通过标签播放传动画设置的动画
-    MarkTransAnim,
-    //触发页签背景的动画
-    BackgroundTransAnim,
-    //停止播放传动画设置的动画
-    StopPlayTransAnim,
-    //播放顶下模块的动画,仅动画时间
-    PlayInverseTransAnim,
-    //过渡动效
-    SwitchEffect,
-    //动画接口
-    UEAnimation,
-    //位置
-    Position,
 }
 
 /// <summary>

@@ -128,7 +128,7 @@ namespace DRABELIA
             {
                 case UEAnimationType.LocalMove:
                     oriValueV3 = actionGo.transform.localPosition;
-                    if (moveType == MoveType.Start2End)
+                    if (moveType == MoveType.MoveTo)
                     {
                         if (customBeginValue) actionGo.transform.localPosition = beginValueV3;
                         tween = actionGo.transform.DOLocalMove(endValueV3, duration, optionalBool0);

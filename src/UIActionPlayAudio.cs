@@ -1,6 +1,7 @@
 /*
- * Audio action that finishes at once: it forwards the stored audioId to UEDelegate.OnPlayUISound
- * when that hook is set, logs otherwise, then calls EndAction.
+ * Audio action that finishes at once: it plays the stored audioId through the function set by
+ * SetPlayAudio, else through UEDelegate.OnPlayUISound when that hook is set, logs otherwise, then
+ * calls EndAction.
  */
 using System;
 using UnityEngine;
@@ -16,7 +17,11 @@ namespace DRABELIA
             Debug.Log("UIActionPlayAudio:播放声音");
             base.DoAction(param, call);
 
-            if(UEDelegate.OnPlayUISound != null)
+            if (playAudio != null)
+            {
+                playAudio(audioId);
+            }
+            else if(UEDelegate.OnPlayUISound != null)
             {
                 UEDelegate.OnPlayUISound(audioId);
             }

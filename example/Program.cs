@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+static class Program
+{
+    static void Main()
+    {
+        EngineLoop.Tick(0.02f);
+        Console.WriteLine("example: placeholder");
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for TextMeshPro (TMPro): text components with their font materials, and the TMP
+// dropdown and input field as their uGUI twins. Nothing is drawn.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        [SerializeField] protected Material m_sharedMaterial;
+        Material m_fontMaterial;
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+
+        public Material fontSharedMaterial
+        {
+            get => m_sharedMaterial != null ? m_sharedMaterial : (m_sharedMaterial = new Material(Shader.Find("TextMeshPro/Distance Field")));
+            set => m_sharedMaterial = value;
+        }
+
+        /// <summary>This text's own instance of the font material, copied from the shared one on first use.</summary>
+        public Material fontMaterial
+        {
+            get => m_fontMaterial != null ? m_fontMaterial : (m_fontMaterial = new Material(fontSharedMaterial));
+            set => m_fontMaterial = value;
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_Dropdown : Selectable
+    {
+        public class DropdownEvent : UnityEvent<int> { }
+
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        public RectTransform template;
+        [SerializeField] int m_Value;
+
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (m_Value == value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class TMP_InputField : Selectable
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public ContentType contentType;
+        [SerializeField] string m_Text = "";
+
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                value ??= "";
+                if (m_Text == value) return;
+                m_Text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+}
