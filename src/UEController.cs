@@ -54,6 +54,7 @@ namespace DRABELIA
                 {
                     ControllerTabData ctd = cd.controllerTabData[j];
                     ControllerTab tab = controller.AddTab(ctd.tabName, ctd.delayTime);
+                    tab.ignore = ctd.ignore;
                     for (int k = 0; k < ctd.uiActionData.Count; k++)
                     {
                         UIActionData uad = ctd.uiActionData[k];

@@ -28,5 +28,31 @@ namespace UE.Tests
             Assert.Equal("tab1", ctrl.controllerTabData[2].tabName);
             Assert.False(ctrl.AddControllerTabData("tab0"));
         }
+
+        [Fact]
+        public void MoveTabUpAndDownSwapNeighboursAndStopAtTheEnds()
+        {
+            var ctrl = new UIControllerData();
+            ctrl.AddControllerTabData("");
+            ctrl.AddControllerTabData("");
+            ctrl.MoveTabUp(2);
+            ctrl.MoveTabDown(0);
+            ctrl.MoveTabUp(0);
+            ctrl.MoveTabDown(2);
+            Assert.Equal(new[] { "tab2", "tab0", "tab1" }, ctrl.controllerTabData.ConvertAll(t => t.tabName));
+        }
+
+        [Fact]
+        public void SerializeAnimationCurveKeepsEachKeyAndItsTangents()
+        {
+            var curve = new AnimationCurve(new Keyframe(0, 1, 0, 2), new Keyframe(0.5f, 3, -1, 4, 0.2f, 0.7f), new Keyframe(2, 0));
+            var stored = new SerializeAnimationCurve { AnimCurve = curve };
+            var back = stored.AnimCurve.keys;
+            Assert.Equal(3, back.Length);
+            Assert.Equal(curve.keys[1].outTangent, back[1].outTangent);
+            Assert.Equal(curve.keys[1].inWeight, back[1].inWeight);
+            foreach (var t in new[] { 0.2f, 0.9f, 1.5f }) Assert.Equal(curve.Evaluate(t), stored.AnimCurve.Evaluate(t));
+            Assert.Equal(0.5f, new SerializeAnimationCurve().AnimCurve.Evaluate(0.5f), 3);
+        }
     }
 }

@@ -1,0 +1,330 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using DRABELIA;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace UE.Tests
+{
+    public class ControllerTests
+    {
+        static UIActionData Act(UIActionType type, string path = null) => new UIActionData { actionType = type, gameObjectPath = path };
+
+        static ControllerTabData Tab(UIControllerData ctrl, float delay, params UIActionData[] actions)
+        {
+            ctrl.AddControllerTabData("");
+            var tab = ctrl.controllerTabData[ctrl.TabCount - 1];
+            tab.uiActionData = new List<UIActionData>(actions);
+            tab.delayTime = delay;
+            return tab;
+        }
+
+        static UIControllerData NewController(UEControllerData data, string name, AutoPlayTimingType timing = AutoPlayTimingType.None)
+        {
+            data.AddControllerData(name);
+            var ctrl = data.GetControllerData(name);
+            ctrl.controllerTabData.Clear();
+            ctrl.autoPlayType = timing;
+            return ctrl;
+        }
+
+        static UEController Build(UEControllerData data, GameObject root)
+        {
+            var controller = root.AddComponent<UEController>();
+            controller.ueControllerData = data;
+            root.SetActive(true);
+            return controller;
+        }
+
+        [Fact]
+        public void ControllerPlaysItsTabsInOrderToCompletionThenReverts()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var shown = Host.Node("shown", root.transform, false);
+            var gray = Host.Add<UEImage>("gray", root.transform);
+            var moved = Host.Node("moved", root.transform);
+            var fx = Host.Node("fx", root.transform, false);
+            var particle = fx.AddComponent<ParticleSystem>();
+            var touch = Host.Add<UEEmpty>("touch", root.transform);
+
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var ctrl = NewController(data, "main");
+            var show = Act(UIActionType.Display, "shown");
+            show.isShow = true;
+            var setGray = Act(UIActionType.SetGray, "gray");
+            setGray.isGray = true;
+            var audio = Act(UIActionType.PlayAudio);
+            audio.audioId = "ding";
+            Tab(ctrl, 0, show, setGray, audio);
+            var move = Act(UIActionType.Position, "moved");
+            move.posValue = new Vector3(30, 40, 0);
+            move.byAnim = true;
+            move.animTime = 0.5f;
+            var noTouch = Act(UIActionType.Touch, "touch");
+            noTouch.isTouch = false;
+            touch.isTouch = true;
+            Tab(ctrl, 0, move, Act(UIActionType.PlayEffect, "fx"), noTouch, Act(UIActionType.Event));
+
+            var controller = Build(data, root);
+            Assert.Null(data.GetControllerData("main").controllerTabData[0].uiActionData[0].go);
+            var main = controller.GetController("main");
+            int completed = 0;
+            main.AddComplete(() => completed++);
+
+            controller.Play("main");
+            Assert.True(shown.activeSelf);
+            Assert.True(gray.isGray);
+            Assert.Equal(new[] { "ding" }, Host.Sounds);
+            Assert.Equal(1, main.selectedIndex);
+            Assert.True(fx.activeSelf && particle.isPlaying);
+            Assert.False(touch.isTouch);
+            Assert.True(controller.isPlaying());
+
+            Host.Run(0.3f);
+            Assert.Equal(0, completed);
+            Host.Run(0.3f);
+            Assert.Equal(new Vector3(30, 40, 0), moved.transform.localPosition);
+            Assert.Equal(1, completed);
+            Assert.Equal(-1, main.selectedIndex);
+
+            controller.Revert();
+            Assert.False(shown.activeSelf);
+            Assert.False(gray.isGray);
+            Assert.Equal(Vector3.zero, moved.transform.localPosition);
+            Assert.False(fx.activeSelf);
+            Assert.True(touch.isTouch);
+        }
+
+        [Fact]
+        public void PlayAnimationTweensMoveByOffsetsAndRevertRestoresThePosition()
+        {
+            Host.Reset();
+            var node = Host.Node("node");
+            node.transform.localPosition = new Vector3(5, 5, 0);
+            var data = new UIActionData
+            {
+                actionType = UIActionType.PlayAnimation, go = node, animationType = UEAnimationType.LocalMove,
+                moveType = MoveType.MoveBy, xFloat = 10, yFloat = -4, duration = 1, easeType = Ease.Linear,
+            };
+            var action = UIActionFactory.CreateUIAction(data);
+            bool done = false;
+            action.DoAction(() => done = true);
+
+            Host.Run(0.5f);
+            Host.Near(new Vector3(10, 3, 0), node.transform.localPosition);
+            Host.Run(0.6f);
+            Host.Near(new Vector3(15, 1, 0), node.transform.localPosition);
+            Assert.True(done);
+
+            action.Revert();
+            Host.Near(new Vector3(5, 5, 0), node.transform.localPosition);
+        }
+
+        [Fact]
+        public void DelayedTabWaitsForTheTimerAndIgnoredTabIsPassedOver()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var first = Host.Node("first", root.transform, false);
+            var skipped = Host.Node("skipped", root.transform, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var ctrl = NewController(data, "main");
+            var showSkipped = Act(UIActionType.Display, "skipped");
+            showSkipped.isShow = true;
+            Tab(ctrl, 0, showSkipped).ignore = true;
+            var showFirst = Act(UIActionType.Display, "first");
+            showFirst.isShow = true;
+            Tab(ctrl, 0.5f, showFirst);
+            var controller = Build(data, root);
+
+            controller.Play(1);
+            Host.Run(0.4f);
+            Assert.False(first.activeSelf);
+            Assert.True(controller.isPlaying());
+            Host.Run(0.2f);
+            Assert.True(first.activeSelf);
+            Assert.False(skipped.activeSelf);
+            Assert.False(controller.isPlaying());
+        }
+
+        [Fact]
+        public void RevertIsRefusedWhileAControllerPlays()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var shown = Host.Node("shown", root.transform, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var ctrl = NewController(data, "main");
+            var show = Act(UIActionType.Display, "shown");
+            show.isShow = true;
+            Tab(ctrl, 0, show);
+            Tab(ctrl, 1f, Act(UIActionType.Event));
+            var controller = Build(data, root);
+
+            controller.Play("main");
+            controller.Revert();
+            Assert.True(shown.activeSelf);
+            Host.Run(1.1f);
+            controller.Revert();
+            Assert.False(shown.activeSelf);
+        }
+
+        [Theory]
+        [InlineData(AutoPlayTimingType.Awake)]
+        [InlineData(AutoPlayTimingType.OnEnable)]
+        [InlineData(AutoPlayTimingType.Start)]
+        public void AutoPlayRunsAtItsTiming(AutoPlayTimingType timing)
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var audio = Act(UIActionType.PlayAudio);
+            audio.audioId = "auto";
+            Tab(NewController(data, "main", timing), 0, audio);
+            var controller = Build(data, root);
+            Assert.Equal(timing == AutoPlayTimingType.Start ? 0 : 1, Host.Sounds.Count);
+            EngineLoop.Tick(0.02f);
+            Assert.Equal(new[] { "auto" }, Host.Sounds);
+            root.SetActive(false);
+            root.SetActive(true);
+            Assert.Equal(timing == AutoPlayTimingType.OnEnable ? 2 : 1, Host.Sounds.Count);
+        }
+
+        [Fact]
+        public void SetPlayAudioFancPlaysThroughTheHandedFunction()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var audio = Act(UIActionType.PlayAudio);
+            audio.audioId = "bell";
+            Tab(NewController(data, "main"), 0, audio);
+            var controller = Build(data, root);
+            var heard = new List<string>();
+            controller.SetPlayAudioFanc(heard.Add);
+
+            controller.PlayAll();
+            Assert.Equal(new[] { "bell" }, heard);
+            Assert.Empty(Host.Sounds);
+        }
+
+        [Fact]
+        public void SetCtrlActionParamChangesTheActionAndBadLookupsGiveNull()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var moved = Host.Node("moved", root.transform);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            Tab(NewController(data, "main"), 0, Act(UIActionType.Position, "moved"));
+            var controller = Build(data, root);
+
+            controller.SetCtrlActionParam("main", 0, 0, new Vector3(7, 8, 0));
+            controller.RePlay("main");
+            Host.Near(new Vector3(7, 8, 0), moved.transform.localPosition);
+            Assert.Null(controller.GetUIAction("main", 0, 1));
+            Assert.Null(controller.GetUIAction("main", 2, 0));
+            Assert.Null(controller.GetUIAction("other", 0, 0));
+        }
+
+        [Fact]
+        public void CustomEaseCurveShapesTheTween()
+        {
+            Host.Reset();
+            var node = Host.Node("node");
+            var data = new UIActionData
+            {
+                actionType = UIActionType.PlayAnimation, go = node, animationType = UEAnimationType.Scale,
+                optionalBool0 = true, endValueFloat = 3, duration = 1, easeType = Ease.INTERNAL_Custom,
+            };
+            data.easeCurve.AnimCurve = AnimationCurve.Linear(0, 0, 1, 1);
+            UIActionFactory.CreateUIAction(data).DoAction(null);
+
+            Host.Run(0.5f);
+            Host.Near(Vector3.one * 2, node.transform.localScale);
+        }
+
+        [Fact]
+        public void PlayAnimationTweensEachKindOfValueAndRevertsIt()
+        {
+            Host.Reset();
+            var image = Host.Add<Image>("image");
+            var text = Host.Add<Text>("text");
+            text.text = "12";
+            var group = Host.Add<CanvasGroup>("group");
+            var slider = Host.Add<Slider>("slider");
+            var words = Host.Add<Text>("words");
+            words.text = "abcd";
+            var turned = Host.Node("turned");
+            var shaken = Host.Node("shaken");
+            var cases = new[]
+            {
+                new UIActionData { go = image.gameObject, animationType = UEAnimationType.Color, endValueColor = new Color(0, 0, 1, 1) },
+                new UIActionData { go = group.gameObject, animationType = UEAnimationType.Fade, endValueFloat = 0.2f },
+                new UIActionData { go = text.gameObject, animationType = UEAnimationType.TextNum, optionalInt0 = 52 },
+                new UIActionData { go = slider.gameObject, animationType = UEAnimationType.Slider, endValueFloat = 0.8f },
+                new UIActionData { go = words.gameObject, animationType = UEAnimationType.Text, endValueString = "wxyz" },
+                new UIActionData { go = turned, animationType = UEAnimationType.LocalRotate, endValueV3 = new Vector3(0, 0, 90) },
+                new UIActionData { go = shaken, animationType = UEAnimationType.ShakeScale, endValueV3 = Vector3.one, optionalInt0 = 10 },
+            };
+            var actions = new List<UIAction>();
+            foreach (var data in cases)
+            {
+                data.actionType = UIActionType.PlayAnimation;
+                data.easeType = Ease.Linear;
+                var action = UIActionFactory.CreateUIAction(data);
+                action.DoAction(null);
+                actions.Add(action);
+            }
+
+            Host.Run(0.5f);
+            Assert.Equal("32", text.text);
+            Assert.Equal("wxcd", words.text);
+            Assert.True(shaken.transform.localScale != Vector3.one);
+            Host.Run(0.6f);
+            Assert.Equal(new Color(0, 0, 1, 1), image.color);
+            Assert.Equal(0.2f, group.alpha, 3);
+            Assert.Equal("52", text.text);
+            Assert.Equal(0.8f, slider.value, 3);
+            Assert.Equal("wxyz", words.text);
+            Host.Near(new Vector3(0, 0, 90), turned.transform.localRotation.eulerAngles);
+            Host.Near(Vector3.one, shaken.transform.localScale);
+
+            foreach (var action in actions) action.Revert();
+            Assert.Equal(Color.white, image.color);
+            Assert.Equal(1f, group.alpha);
+            Assert.Equal("12", text.text);
+            Assert.Equal(0f, slider.value);
+            Assert.Equal("abcd", words.text);
+            Assert.True(turned.transform.localRotation == Quaternion.identity);
+        }
+
+        [Fact]
+        public void AnimationWaitsItsDelayRunsYoyoLoopsAndIsKilledOnCompletion()
+        {
+            Host.Reset();
+            var image = Host.Add<Image>("image");
+            var action = (UIActionPlayAnimation)UIActionFactory.CreateUIAction(new UIActionData
+            {
+                actionType = UIActionType.PlayAnimation, go = image.gameObject, animationType = UEAnimationType.Fade,
+                endValueFloat = 0, duration = 1, delay = 0.5f, loops = 2, loopType = LoopType.Yoyo, easeType = Ease.Linear,
+            });
+            int done = 0;
+            action.DoAction(() => done++);
+            Host.Run(0.4f);
+            action.DoAction(() => done++);
+            Host.Run(0.4f);
+            Assert.Equal(1f, image.color.a);
+            Host.Run(0.6f);
+            Assert.Equal(0.5f, image.color.a, 2);
+            Host.Run(1f);
+            Assert.Equal(0.5f, image.color.a, 2);
+            Assert.NotNull(action.tween);
+            Host.Run(0.6f);
+            Assert.Equal(1f, image.color.a, 3);
+            Assert.Equal(1, done);
+            Assert.Null(action.tween);
+        }
+    }
+}
