@@ -1,6 +1,7 @@
 // Stand-in for Unity's Instantiate: copies a hierarchy and its serialized fields (public or
 // [SerializeField], not [NonSerialized]); [Serializable] classes, lists and arrays are deep-copied
-// and references into the copied hierarchy point at their copies.
+// and references into the copied hierarchy point at their copies. Outside play mode the copies'
+// OnValidate runs, as in the editor.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,10 @@ namespace UnityEngine
             }
             copy.name = original.name + "(Clone)";
             copy.transform.SetParent(parent, false);
+            if (!Application.isPlaying)
+            {
+                foreach (var c in copy.GetComponentsInChildren<Component>(true)) c.CallLifecycle("OnValidate");
+            }
             copy.SyncTree();
             return copy;
         }
