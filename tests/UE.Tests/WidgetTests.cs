@@ -30,6 +30,8 @@ namespace UE.Tests
             var image = button.gameObject.AddComponent<Image>();
             button.soundKey = "tap";
             button.soundStateList = new List<string> { "", "locked" };
+            Click(button);
+            Assert.Empty(Host.Sounds);
             EngineLoop.Tick(0.02f);
             Assert.Same(button.transform.Find("background").GetComponent<Image>(), button.background);
             Assert.Equal("txt_title", button.title.name);
