@@ -41,12 +41,7 @@ namespace TMPro
         public int value
         {
             get => m_Value;
-            set
-            {
-                if (m_Value == value) return;
-                m_Value = value;
-                onValueChanged.Invoke(value);
-            }
+            set => Change(ref m_Value, value, onValueChanged);
         }
     }
 
@@ -63,13 +58,7 @@ namespace TMPro
         public string text
         {
             get => m_Text;
-            set
-            {
-                value ??= "";
-                if (m_Text == value) return;
-                m_Text = value;
-                onValueChanged.Invoke(value);
-            }
+            set => Change(ref m_Text, value ?? "", onValueChanged);
         }
     }
 }

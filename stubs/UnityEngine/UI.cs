@@ -69,6 +69,14 @@ namespace UnityEngine.UI
         public bool interactable = true;
 
         internal bool CanAct => isActiveAndEnabled && interactable;
+
+        /// <summary>Writes the value and raises the event, only when the value changes.</summary>
+        internal static void Change<T>(ref T field, T value, UnityEvent<T> changed)
+        {
+            if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            changed.Invoke(value);
+        }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -93,12 +101,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
+            set => Change(ref m_IsOn, value, onValueChanged);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -118,13 +121,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set => Change(ref m_Value, Mathf.Clamp(value, minValue, maxValue), onValueChanged);
         }
     }
 
@@ -139,12 +136,7 @@ namespace UnityEngine.UI
         public int value
         {
             get => m_Value;
-            set
-            {
-                if (m_Value == value) return;
-                m_Value = value;
-                onValueChanged.Invoke(value);
-            }
+            set => Change(ref m_Value, value, onValueChanged);
         }
     }
 
@@ -161,13 +153,7 @@ namespace UnityEngine.UI
         public string text
         {
             get => m_Text;
-            set
-            {
-                value ??= "";
-                if (m_Text == value) return;
-                m_Text = value;
-                onValueChanged.Invoke(value);
-            }
+            set => Change(ref m_Text, value ?? "", onValueChanged);
         }
     }
 

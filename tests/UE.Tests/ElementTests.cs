@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Collections.Generic;
 using DRABELIA;
 using UnityEngine;
@@ -136,12 +135,7 @@ namespace UE.Tests
             var image = Host.Add<UEImage>("image");
             image.soundKey = "tap";
             EngineLoop.Tick(0.02f);
-            var output = new StringWriter();
-            var old = Console.Out;
-            Console.SetOut(output);
-            try { Click(image); }
-            finally { Console.SetOut(old); }
-            Assert.Contains("UEDelegate.OnPlayUISound", output.ToString());
+            Assert.Contains("UEDelegate.OnPlayUISound", Host.Log(() => Click(image)));
         }
 
         [Fact]

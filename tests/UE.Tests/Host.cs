@@ -27,6 +27,17 @@ namespace UE.Tests
 
         public static T Add<T>(string name, Transform parent = null) where T : Component => Node(name, parent).AddComponent<T>();
 
+        /// <summary>What the action writes to the console (where Debug writes).</summary>
+        public static string Log(System.Action action)
+        {
+            var output = new System.IO.StringWriter();
+            var old = System.Console.Out;
+            System.Console.SetOut(output);
+            try { action(); }
+            finally { System.Console.SetOut(old); }
+            return output.ToString();
+        }
+
         /// <summary>Compares as Unity's == does, within float error.</summary>
         public static void Near(Vector3 expected, Vector3 actual) => Xunit.Assert.True(expected == actual, $"expected {expected}, got {actual}");
 

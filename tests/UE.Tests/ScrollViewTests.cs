@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using DRABELIA;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -207,12 +206,7 @@ namespace UE.Tests
             Host.Reset();
             var view = View<UELoopScrollView>(200, 600, out _);
             view.isLoop = true;
-            var output = new StringWriter();
-            var old = Console.Out;
-            Console.SetOut(output);
-            try { EngineLoop.Tick(0.02f); }
-            finally { Console.SetOut(old); }
-            Assert.Contains("scroll", output.ToString());
+            Assert.Contains("scroll", Host.Log(() => EngineLoop.Tick(0.02f)));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using DRABELIA;
 using UnityEngine;
 using Xunit;
@@ -38,13 +37,8 @@ namespace UE.Tests
             timer.DelayInvoke(0.1f, () => log.Add("after"));
             EngineLoop.Tick(0.02f);
             timer.CancelDelayInvoke("cancelled");
-            var output = new StringWriter();
-            var old = Console.Out;
-            Console.SetOut(output);
-            try { Host.Run(0.2f); }
-            finally { Console.SetOut(old); }
+            Assert.Contains("boom", Host.Log(() => Host.Run(0.2f)));
             Assert.Equal(new[] { "first", "after" }, log);
-            Assert.Contains("boom", output.ToString());
         }
 
         [Fact]
