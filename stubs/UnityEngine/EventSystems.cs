@@ -41,16 +41,15 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position, delta;
         public GameObject pointerPress, pointerDrag;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public RaycastResult pointerCurrentRaycast;
         public bool dragging;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public int depth;
     }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
@@ -152,7 +151,7 @@ namespace UnityEngine.EventSystems
             {
                 var g = drawn[i];
                 if (g.isActiveAndEnabled && g.raycastTarget && g.Contains(eventData.position))
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject, depth = i });
+                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
 
@@ -185,8 +184,6 @@ namespace UnityEngine.EventSystems
 
             if (pressed && !m_WasPressed)
             {
-                p.pressPosition = p.position;
-                p.pointerPressRaycast = p.pointerCurrentRaycast;
                 p.pointerPress = ExecuteEvents.ExecuteHierarchy(hit, p, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
                 eventSystem.SetSelectedGameObject(p.pointerPress);
                 p.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit);

@@ -66,9 +66,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public Graphic targetGraphic;
-        public bool interactable = true;
-
-        internal bool CanAct => isActiveAndEnabled && interactable;
 
         /// <summary>Writes the value and raises the event, only when the value changes.</summary>
         internal static void Change<T>(ref T field, T value, UnityEvent<T> changed)
@@ -87,7 +84,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (CanAct) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
@@ -106,7 +103,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (CanAct) isOn = !isOn;
+            if (isActiveAndEnabled) isOn = !isOn;
         }
     }
 
