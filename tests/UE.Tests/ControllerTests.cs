@@ -258,6 +258,8 @@ namespace UE.Tests
             words.text = "abcd";
             var turned = Host.Node("turned");
             var shaken = Host.Node("shaken");
+            var moved = Host.Node("moved");
+            var jolted = Host.Node("jolted");
             var cases = new[]
             {
                 new UIActionData { go = image.gameObject, animationType = UEAnimationType.Color, endValueColor = new Color(0, 0, 1, 1) },
@@ -267,6 +269,9 @@ namespace UE.Tests
                 new UIActionData { go = words.gameObject, animationType = UEAnimationType.Text, endValueString = "wxyz" },
                 new UIActionData { go = turned, animationType = UEAnimationType.LocalRotate, endValueV3 = new Vector3(0, 0, 90) },
                 new UIActionData { go = shaken, animationType = UEAnimationType.ShakeScale, endValueV3 = Vector3.one, optionalInt0 = 10 },
+                new UIActionData { go = moved, animationType = UEAnimationType.LocalMove, customBeginValue = true, beginValueV3 = new Vector3(2, 0, 0), endValueV3 = new Vector3(4, 8, 0) },
+                new UIActionData { go = jolted, animationType = UEAnimationType.ShakePosition, endValueV3 = new Vector3(5, 5, 0), optionalInt0 = 10 },
+                new UIActionData { go = jolted, animationType = UEAnimationType.ShakeRotation, endValueV3 = new Vector3(0, 0, 30), optionalInt0 = 10 },
             };
             var actions = new List<UIAction>();
             foreach (var data in cases)
@@ -290,6 +295,9 @@ namespace UE.Tests
             Assert.Equal("wxyz", words.text);
             Host.Near(new Vector3(0, 0, 90), turned.transform.localRotation.eulerAngles);
             Host.Near(Vector3.one, shaken.transform.localScale);
+            Host.Near(new Vector3(4, 8, 0), moved.transform.localPosition);
+            Host.Near(Vector3.zero, jolted.transform.localPosition);
+            Assert.True(jolted.transform.localRotation == Quaternion.identity);
 
             foreach (var action in actions) action.Revert();
             Assert.Equal(Color.white, image.color);
@@ -298,6 +306,7 @@ namespace UE.Tests
             Assert.Equal(0f, slider.value);
             Assert.Equal("abcd", words.text);
             Assert.True(turned.transform.localRotation == Quaternion.identity);
+            Host.Near(Vector3.zero, moved.transform.localPosition);
         }
 
         [Fact]
