@@ -1,7 +1,6 @@
 // Stand-in for TextMeshPro (TMPro): text components with their font materials, and the TMP
 // dropdown and input field as their uGUI twins. Nothing is drawn.
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -30,35 +29,9 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : Selectable
-    {
-        public class DropdownEvent : UnityEvent<int> { }
+    /// <summary>As its uGUI twin: value, template and onValueChanged.</summary>
+    public class TMP_Dropdown : Dropdown { }
 
-        public DropdownEvent onValueChanged = new DropdownEvent();
-        public RectTransform template;
-        [SerializeField] int m_Value;
-
-        public int value
-        {
-            get => m_Value;
-            set => Change(ref m_Value, value, onValueChanged);
-        }
-    }
-
-    public class TMP_InputField : Selectable
-    {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-
-        public class OnChangeEvent : UnityEvent<string> { }
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public ContentType contentType;
-        [SerializeField] string m_Text = "";
-
-        public string text
-        {
-            get => m_Text;
-            set => Change(ref m_Text, value ?? "", onValueChanged);
-        }
-    }
+    /// <summary>As its uGUI twin: text, contentType and onValueChanged.</summary>
+    public class TMP_InputField : InputField { }
 }
