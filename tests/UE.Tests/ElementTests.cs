@@ -14,8 +14,6 @@ namespace UE.Tests
         static void Send<T>(Component c, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler =>
             ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), function);
 
-        static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
-
         [Fact]
         public void ElementRunsClickPointerAndDragActionsOnceEachAndStopsWhenRemoved()
         {
@@ -44,7 +42,7 @@ namespace UE.Tests
             Send(element, ExecuteEvents.dragHandler);
             Send(element, ExecuteEvents.endDragHandler);
             Send(element, ExecuteEvents.pointerUpHandler);
-            Click(element);
+            Host.Click(element);
             Assert.Equal(new[] { "down", "begin", "drag", "end", "end2", "up", "object element", "click" }, log);
             Assert.Single(element.GetComponent<EventTrigger>().triggers, t => t.eventID == EventTriggerType.EndDrag);
 
@@ -59,7 +57,7 @@ namespace UE.Tests
             Send(element, ExecuteEvents.pointerDownHandler);
             Send(element, ExecuteEvents.dragHandler);
             Send(element, ExecuteEvents.endDragHandler);
-            Click(element);
+            Host.Click(element);
             Assert.Equal(new[] { "end2" }, log);
         }
 
@@ -82,9 +80,9 @@ namespace UE.Tests
             Send(element, ExecuteEvents.pointerUpHandler);
             Host.Run(1f);
             Assert.Equal(once ? 1 : 2, presses);
-            Click(element);
+            Host.Click(element);
             Assert.Equal(0, clicks);
-            Click(element);
+            Host.Click(element);
             Assert.Equal(1, clicks);
         }
 
@@ -135,7 +133,7 @@ namespace UE.Tests
             var image = Host.Add<UEImage>("image");
             image.soundKey = "tap";
             EngineLoop.Tick(0.02f);
-            Assert.Contains("UEDelegate.OnPlayUISound", Host.Log(() => Click(image)));
+            Assert.Contains("UEDelegate.OnPlayUISound", Host.Log(() => Host.Click(image)));
         }
 
         [Fact]

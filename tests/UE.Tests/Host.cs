@@ -27,6 +27,10 @@ namespace UE.Tests
 
         public static T Add<T>(string name, Transform parent = null) where T : Component => Node(name, parent).AddComponent<T>();
 
+        /// <summary>A click delivered straight to the object, as the event system would.</summary>
+        public static void Click(Component c) =>
+            UnityEngine.EventSystems.ExecuteEvents.Execute(c.gameObject, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+
         /// <summary>What the action writes to the console (where Debug writes).</summary>
         public static string Log(System.Action action)
         {

@@ -10,9 +10,6 @@ namespace UE.Tests
 {
     public class ValueWidgetTests
     {
-        static void Click(Component c) =>
-            ExecuteEvents.Execute(c.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-
         [Fact]
         public void ValueWidgetsReportChangesOnceAndPlayTheirOwnSoundElseSoundKey()
         {
@@ -36,7 +33,7 @@ namespace UE.Tests
             tmpInput.AddValueChangedAction(v => changes.Add(v));
 
             Assert.Same(label, toggle.label);
-            Click(toggle);
+            Host.Click(toggle);
             toggle.isOn = true;
             slider.value = 0.5f;
             slider.value = 0.5f;
@@ -70,10 +67,10 @@ namespace UE.Tests
             int picked = -1;
             tmp.AddValueChangedAction(i => picked = i);
 
-            Click(dropdown);
+            Host.Click(dropdown);
             dropdown.value = 2;
             template.OnDrag(new PointerEventData(null) { delta = new Vector2(0, 5) });
-            Click(tmp);
+            Host.Click(tmp);
             tmp.value = 3;
             Assert.Equal(3, picked);
             Assert.Equal(new[] { "drop", "pick", "scroll", "tmp", "tmp" }, Host.Sounds);
@@ -92,7 +89,7 @@ namespace UE.Tests
             var page = Host.Add<UEPage>("page", canvas.transform);
             var lonely = Host.Add<UEPage>("lonely");
             EngineLoop.Tick(0.02f);
-            Click(image);
+            Host.Click(image);
             Assert.Empty(Host.Sounds);
             Assert.Same(texture, raw.texture);
 

@@ -10,9 +10,6 @@ namespace UE.Tests
 {
     public class WidgetTests
     {
-        static void Click(Component c) =>
-            ExecuteEvents.Execute(c.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-
         static UEButton Button(string name, Transform parent)
         {
             var button = Host.Add<UEButton>(name, parent);
@@ -30,16 +27,16 @@ namespace UE.Tests
             var image = button.gameObject.AddComponent<Image>();
             button.soundKey = "tap";
             button.soundStateList = new List<string> { "", "locked" };
-            Click(button);
+            Host.Click(button);
             Assert.Empty(Host.Sounds);
             EngineLoop.Tick(0.02f);
             Assert.Same(button.transform.Find("background").GetComponent<Image>(), button.background);
             Assert.Equal("txt_title", button.title.name);
             Assert.Same(image, button.buttonImage);
 
-            Click(button);
+            Host.Click(button);
             button.isGray = true;
-            Click(button);
+            Host.Click(button);
             Assert.Equal(new[] { "tap", "locked" }, Host.Sounds);
 
             button.SetSelect(true, true);
@@ -65,9 +62,9 @@ namespace UE.Tests
             button.soundStateList = new List<string> { "open" };
             EngineLoop.Tick(0.02f);
             Assert.Same(title, button.title);
-            Click(button);
+            Host.Click(button);
             button.isGray = true;
-            Click(button);
+            Host.Click(button);
             Assert.Equal(new[] { "open", "tap" }, Host.Sounds);
         }
 
@@ -80,14 +77,14 @@ namespace UE.Tests
             EngineLoop.Tick(0.02f);
             Assert.Equal(0, group.currentIndex);
 
-            Click(buttons[2]);
+            Host.Click(buttons[2]);
             Assert.Equal(2, group.currentIndex);
             Assert.True(buttons[2].selectNode.gameObject.activeSelf);
             Assert.False(buttons[0].selectNode.gameObject.activeSelf);
 
             int refused = -1;
             group.SetCheckConditionAction(i => i != 1, i => refused = i);
-            Click(buttons[1]);
+            Host.Click(buttons[1]);
             Assert.Equal(2, group.currentIndex);
             Assert.Equal(1, refused);
 
@@ -117,14 +114,14 @@ namespace UE.Tests
 
             int refused = -1;
             view.SetCheckConditionAction(i => true, i => refused = i);
-            Click(view.buttons[1]);
+            Host.Click(view.buttons[1]);
             Assert.Equal(1, view.currentIndex);
             Assert.False(view.panels[0].gameObject.activeSelf);
             Assert.True(view.panels[1].gameObject.activeSelf);
             Assert.True(view.buttons[1].selectNode.gameObject.activeSelf);
             Assert.False(view.buttons[1].title.gameObject.activeSelf);
             view.SetCheckConditionAction(i => false, i => refused = i);
-            Click(view.buttons[0]);
+            Host.Click(view.buttons[0]);
             Assert.Equal(1, view.currentIndex);
             Assert.Equal(0, refused);
 
