@@ -17,6 +17,7 @@ namespace DRABELIA
 		private int doneCount;//已经完成的Action的计数，当完成的Action数==openActions.Count，则说明该Tab播放完毕，进行doneCall、关闭Tab操作
 
 		private string delayKey;
+		private bool ran;//自上次Revert后Action是否执行过
 		
 		public ControllerTab(string name, float delayTime)
 		{
@@ -69,6 +70,7 @@ namespace DRABELIA
 		private void CallAllAction()
 		{
 			delayKey = string.Empty;
+			ran = true;
 			if (openActions != null && openActions.Count > 0)
 			{
 				for (int i = 0; i < openActions.Count; i++)
@@ -85,6 +87,7 @@ namespace DRABELIA
 		private void CallAllAction(bool doneImmediately)
 		{
 			delayKey = string.Empty;
+			ran = true;
 			if (openActions != null && openActions.Count > 0)
 			{
 				for (int i = 0; i < openActions.Count; i++)
@@ -139,7 +142,20 @@ namespace DRABELIA
 		
 		public void Revert()
 		{
-			for (int i =0; i < openActions.Count; i++)
+			if (!string.IsNullOrEmpty(delayKey))
+			{
+				UETimerManager.Instance.CancelDelayInvoke(delayKey);
+				delayKey = string.Empty;
+			}
+
+			if (!ran)
+			{
+				return;
+			}
+
+			ran = false;
+			//从后往前撤销
+			for (int i = openActions.Count - 1; i >= 0; i--)
 			{
 				openActions[i].Revert();
 			}

@@ -2,7 +2,8 @@
  * Keeps an AnimationCurve as a list of plain keyframe records that Unity can serialize, and
  * rebuilds a curve from that list on each read. Writing AnimCurve replaces the list with one
  * record per key of the given curve. SerKeyFrame copies a Keyframe's time, value, tangents and
- * weights when it is built, and ToKeyFrame makes a new Keyframe from those fields.
+ * weights and weighted mode when it is built, and ToKeyFrame makes a new Keyframe from those
+ * fields.
  */
 using System;
 using System.Collections.Generic;
@@ -64,10 +65,6 @@ namespace DRABELIA
 		{
 			m_AnimCurveKeyFrameList = new List<SerKeyFrame>();
 			AnimCurve = AnimationCurve.Linear(0, 0, 1, 1);
-			foreach(var item in AnimCurve.keys)
-			{
-				m_AnimCurveKeyFrameList.Add(new SerKeyFrame(item));
-			}
 		}
 	}
 
@@ -131,8 +128,10 @@ namespace DRABELIA
 		/// <returns></returns>
 		public Keyframe ToKeyFrame()
 		{
-			// The Keyframe is rebuilt from time, value, both tangents and both weights.
-			return new Keyframe(m_Time, m_Value, m_InTangent, m_OutTangent, m_InWeight, m_OutWeight);
+			// The Keyframe is rebuilt from time, value, both tangents, both weights and the weighted mode.
+			Keyframe keyframe = new Keyframe(m_Time, m_Value, m_InTangent, m_OutTangent, m_InWeight, m_OutWeight);
+			keyframe.weightedMode = m_WeightedMode;
+			return keyframe;
 		}
 	}
 }

@@ -152,7 +152,7 @@ namespace DRABELIA
                     break;
                 case UEAnimationType.Scale:
                     oriValueV3 = actionGo.transform.localScale;
-                    if (customBeginValue) actionGo.transform.localScale = optionalBool0 ? Vector3.one * endValueFloat : beginValueV3;
+                    if (customBeginValue) actionGo.transform.localScale = optionalBool0 ? Vector3.one * beginValueFloat : beginValueV3;
                     tween = actionGo.transform.DOScale(optionalBool0 ? new Vector3(endValueFloat, endValueFloat, endValueFloat) : endValueV3, duration);
                     break;
                 case UEAnimationType.Color:

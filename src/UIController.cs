@@ -122,7 +122,7 @@ namespace DRABELIA
         public void Revert()
         {
             _selectedIndex = -1;
-            for (int i = 0; i < ctrlTabList.Count; i++)
+            for (int i = ctrlTabList.Count - 1; i >= 0; i--)
             {
                 ctrlTabList[i].Revert();
             }

@@ -43,16 +43,19 @@ namespace UE.Tests
         }
 
         [Fact]
-        public void SerializeAnimationCurveKeepsEachKeyAndItsTangents()
+        public void SerializeAnimationCurveKeepsEachKeyItsTangentsAndWeights()
         {
-            var curve = new AnimationCurve(new Keyframe(0, 1, 0, 2), new Keyframe(0.5f, 3, -1, 4, 0.2f, 0.7f), new Keyframe(2, 0));
+            var curve = new AnimationCurve(new Keyframe(0, 1, 0, 2), new Keyframe(0.5f, 3, -1, 4, 0.2f, 0.7f) { weightedMode = WeightedMode.Both }, new Keyframe(2, 0));
             var stored = new SerializeAnimationCurve { AnimCurve = curve };
             var back = stored.AnimCurve.keys;
             Assert.Equal(3, back.Length);
             Assert.Equal(curve.keys[1].outTangent, back[1].outTangent);
             Assert.Equal(curve.keys[1].inWeight, back[1].inWeight);
+            Assert.Equal(WeightedMode.Both, back[1].weightedMode);
             foreach (var t in new[] { 0.2f, 0.9f, 1.5f }) Assert.Equal(curve.Evaluate(t), stored.AnimCurve.Evaluate(t));
-            Assert.Equal(0.5f, new SerializeAnimationCurve().AnimCurve.Evaluate(0.5f), 3);
+            var line = new SerializeAnimationCurve().AnimCurve;
+            Assert.Equal(2, line.keys.Length);
+            Assert.Equal(0.5f, line.Evaluate(0.5f), 3);
         }
     }
 }

@@ -11,6 +11,13 @@ namespace UE.Tests
     {
         static UIActionData Act(UIActionType type, string path = null) => new UIActionData { actionType = type, gameObjectPath = path };
 
+        static UIActionData Show(string path, bool show)
+        {
+            var action = Act(UIActionType.Display, path);
+            action.isShow = show;
+            return action;
+        }
+
         static ControllerTabData Tab(UIControllerData ctrl, float delay, params UIActionData[] actions)
         {
             ctrl.AddControllerTabData("");
@@ -51,13 +58,11 @@ namespace UE.Tests
 
             var data = ScriptableObject.CreateInstance<UEControllerData>();
             var ctrl = NewController(data, "main");
-            var show = Act(UIActionType.Display, "shown");
-            show.isShow = true;
             var setGray = Act(UIActionType.SetGray, "gray");
             setGray.isGray = true;
             var audio = Act(UIActionType.PlayAudio);
             audio.audioId = "ding";
-            Tab(ctrl, 0, show, setGray, audio);
+            Tab(ctrl, 0, Show("shown", true), setGray, audio);
             var move = Act(UIActionType.Position, "moved");
             move.posValue = new Vector3(30, 40, 0);
             move.byAnim = true;
@@ -123,30 +128,42 @@ namespace UE.Tests
         }
 
         [Fact]
-        public void DelayedTabWaitsForTheTimerAndIgnoredTabIsPassedOver()
+        public void DelayedTabWaits_IgnoredTabIsPassedOver_RevertUndoesLastFirst_RePlayCancelsTheDelay()
         {
             Host.Reset();
             var root = Host.Node("root", null, false);
-            var first = Host.Node("first", root.transform, false);
-            var skipped = Host.Node("skipped", root.transform, false);
+            var panel = Host.Node("panel", root.transform, false);
+            var badge = Host.Node("badge", root.transform);
             var data = ScriptableObject.CreateInstance<UEControllerData>();
             var ctrl = NewController(data, "main");
-            var showSkipped = Act(UIActionType.Display, "skipped");
-            showSkipped.isShow = true;
-            Tab(ctrl, 0, showSkipped).ignore = true;
-            var showFirst = Act(UIActionType.Display, "first");
-            showFirst.isShow = true;
-            Tab(ctrl, 0.5f, showFirst);
+            Tab(ctrl, 0, Show("panel", true));
+            Tab(ctrl, 0, Show("badge", false)).ignore = true;
+            Tab(ctrl, 0.5f, Show("panel", false), Show("badge", false), Show("badge", true));
             var controller = Build(data, root);
+            int completed = 0;
+            controller.GetController(1).AddComplete(() => completed++);
 
             controller.Play(1);
             Host.Run(0.4f);
-            Assert.False(first.activeSelf);
+            Assert.True(panel.activeSelf);
             Assert.True(controller.isPlaying());
             Host.Run(0.2f);
-            Assert.True(first.activeSelf);
-            Assert.False(skipped.activeSelf);
+            Assert.False(panel.activeSelf);
+            Assert.True(badge.activeSelf);
             Assert.False(controller.isPlaying());
+
+            controller.Revert();
+            Assert.False(panel.activeSelf);
+            Assert.True(badge.activeSelf);
+
+            controller.Play(1);
+            Host.Run(0.2f);
+            controller.RePlay(1);
+            Host.Run(0.4f);
+            Assert.True(panel.activeSelf);
+            Host.Run(0.6f);
+            Assert.Equal(2, completed);
+            Assert.False(panel.activeSelf);
         }
 
         [Fact]
@@ -157,9 +174,7 @@ namespace UE.Tests
             var shown = Host.Node("shown", root.transform, false);
             var data = ScriptableObject.CreateInstance<UEControllerData>();
             var ctrl = NewController(data, "main");
-            var show = Act(UIActionType.Display, "shown");
-            show.isShow = true;
-            Tab(ctrl, 0, show);
+            Tab(ctrl, 0, Show("shown", true));
             Tab(ctrl, 1f, Act(UIActionType.Event));
             var controller = Build(data, root);
 
@@ -229,20 +244,21 @@ namespace UE.Tests
         }
 
         [Fact]
-        public void CustomEaseCurveShapesTheTween()
+        public void UniformScaleFromItsBeginValueFollowsACustomEaseCurve()
         {
             Host.Reset();
             var node = Host.Node("node");
             var data = new UIActionData
             {
                 actionType = UIActionType.PlayAnimation, go = node, animationType = UEAnimationType.Scale,
-                optionalBool0 = true, endValueFloat = 3, duration = 1, easeType = Ease.INTERNAL_Custom,
+                optionalBool0 = true, customBeginValue = true, beginValudeFloat = 0.5f, endValueFloat = 3, duration = 1, easeType = Ease.INTERNAL_Custom,
             };
             data.easeCurve.AnimCurve = AnimationCurve.Linear(0, 0, 1, 1);
             UIActionFactory.CreateUIAction(data).DoAction(null);
+            Host.Near(Vector3.one * 0.5f, node.transform.localScale);
 
             Host.Run(0.5f);
-            Host.Near(Vector3.one * 2, node.transform.localScale);
+            Host.Near(Vector3.one * 1.75f, node.transform.localScale);
         }
 
         [Fact]
