@@ -69,7 +69,7 @@ namespace DRABELIA
                 if (isText)
                 {
                     Text.text = value;
-                    UpdateRichTextAlpha();
+                    UpdateRichTextAlpha(true);
                 }
                 else
                 {
@@ -95,7 +95,7 @@ namespace DRABELIA
 		}
 
 		public Color orignalColor;
-		private Color gray = Color.black;
+		private Color? gray;
 
         public Color color
         {
@@ -140,18 +140,19 @@ namespace DRABELIA
             else
             {
                 color = orignalColor;
+                gray = null;
             }
 
         }
 
         private static string colorTagPattern = @"<color=#([0-9a-fA-F]{6,8})>";
         private float originalA = -1;
-        void UpdateRichTextAlpha()
+        void UpdateRichTextAlpha(bool force = false)
         {
             if (!isText)
                 return;
             if (!Text.supportRichText)  return;
-            if (originalA != color.a)
+            if (force || originalA != color.a)
             {
                 originalA = color.a;
                 string richText = text;
@@ -172,7 +173,7 @@ namespace DRABELIA
                     }
                     richText = richText.Replace(match.Value, match.Value.Replace(hexColor, newHexColor));
                 }
-                text = richText;
+                Text.text = richText;
             }
         }
 

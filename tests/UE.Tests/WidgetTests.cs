@@ -140,12 +140,20 @@ namespace UE.Tests
         {
             Host.Reset();
             var text = Host.Add<UEText>("text");
+            text.color = Color.black;
+            text.isGray = true;
+            text.isGray = false;
+            Assert.Equal(Color.black, text.color);
             text.color = new Color(1, 0, 0, 1);
             text.text = "hi";
             text.isGray = true;
             Assert.Equal(new Color(0.299f, 0.299f, 0.299f, 1), text.Text.color);
             text.isGray = false;
             Assert.Equal(new Color(1, 0, 0, 1), text.color);
+            text.color = new Color(0.299f, 0.299f, 0.299f, 1);
+            text.isGray = true;
+            text.isGray = false;
+            Assert.Equal(new Color(0.299f, 0.299f, 0.299f, 1), text.color);
 
             var go = new GameObject("tmp");
             go.SetActive(false);
@@ -169,6 +177,10 @@ namespace UE.Tests
             text.color = new Color(1, 1, 1, 0.5f);
             EngineLoop.Tick(0.02f);
             Assert.Equal("<color=#FF00007F>a</color><color=#00FF007F>b</color>", text.text);
+            text.color = new Color(1, 1, 1, 0.25f);
+            EngineLoop.Tick(0.02f);
+            text.text = "<color=#0000FF>c</color>";
+            Assert.Equal("<color=#0000FF3F>c</color>", text.text);
         }
 
         [Theory]
