@@ -67,12 +67,12 @@ namespace DRABELIA
 
         private void Update()
         {
+            // Removals are applied before additions and the loop, so a task that ran or was
+            // cancelled since the last frame does not run again and its key can be used at once.
+            RemoveTask();
             AddTask();
             if (tasks.Count == 0) return;
 
-            // Removals are applied before the loop, so a task that ran or was cancelled since the
-            // last frame does not run again.
-            RemoveTask();
             foreach (var task in tasks)
             {
                 TimerTask timerTask = task.Value;

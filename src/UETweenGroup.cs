@@ -58,6 +58,7 @@ namespace DRABELIA
 						UETweener _tw = tw.onFinished[i].target as UETweener;
 						if (_tw != null)
 						{
+							_tw.mEnded = false;
 							lstCheckTweeners.Add(_tw);
 							CheckTweenFinish(_tw);
 						}

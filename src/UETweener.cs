@@ -1,7 +1,8 @@
 /*
- * Base of the UETween* components. Once its delay has passed, Update advances the factor by
- * deltaTime / duration and hands it, shaped by animationCurve, to the subclass's OnUpdate. Once
- * ends at 1 and runs EndEvent, Loop starts again from 0, and PingPong runs back and forth.
+ * Base of the UETween* components. Once its delay has passed, Update advances the factor by the
+ * frame's time past the delay over duration and hands it, shaped by animationCurve, to the
+ * subclass's OnUpdate. Once ends at 1 and runs EndEvent, Loop starts again from 0, and PingPong
+ * runs back and forth.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,7 +54,7 @@ namespace DRABELIA
 		void Update()
 		{
 			if (Time.time < mStartTime) return;
-			mFactor += duration > 0f ? Time.deltaTime / duration : 1f;
+			mFactor += duration > 0f ? Mathf.Min(Time.deltaTime, Time.time - mStartTime) / duration : 1f;
 
 			if (style == Style.Once)
 			{

@@ -48,7 +48,7 @@ namespace UE.Tests
 
             var sprite = new Texture2D(256, 128).CreateSprite();
             Assert.Equal(new Vector2(256, 128), sprite.rect.size);
-            Assert.Equal(new Vector2(0.5f, 0.5f), sprite.pivot);
+            Assert.Equal(new Vector2(128, 64), sprite.pivot);
         }
 
         [Fact]

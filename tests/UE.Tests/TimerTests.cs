@@ -25,7 +25,7 @@ namespace UE.Tests
         }
 
         [Fact]
-        public void DuplicateKeyIsDroppedCancelStopsATaskAndAThrowingActionSparesTheOthers()
+        public void DuplicateKeyIsDropped_CancelStopsATask_AThrowingActionSparesTheOthers_AKeyThatRanOrWasCancelledIsReused()
         {
             Host.Reset();
             var log = new List<string>();
@@ -39,6 +39,18 @@ namespace UE.Tests
             timer.CancelDelayInvoke("cancelled");
             Assert.Contains("boom", Host.Log(() => Host.Run(0.2f)));
             Assert.Equal(new[] { "first", "after" }, log);
+
+            int beats = 0;
+            Action beat = null;
+            beat = () => { beats++; timer.DelayInvoke("beat", 0.1f, beat); };
+            timer.DelayInvoke("beat", 0.1f, beat);
+            timer.DelayInvoke("later", 1f, () => log.Add("old"));
+            EngineLoop.Tick(0.02f);
+            timer.CancelDelayInvoke("later");
+            timer.DelayInvoke("later", 0.1f, () => log.Add("new"));
+            Host.Run(0.5f);
+            Assert.InRange(beats, 3, 5);
+            Assert.Equal(new[] { "first", "after", "new" }, log);
         }
 
         [Fact]

@@ -72,9 +72,20 @@ namespace UE.Tests
         }
 
         [Fact]
-        public void LoopRestartsAndPingPongComesBack()
+        public void DelayedTweenerCountsOnlyTheTimePastItsDelay_LoopRestarts_PingPongComesBack()
         {
             Host.Reset();
+            var delayedSlider = Host.Add<Slider>("delayed");
+            delayedSlider.value = 0.9f;
+            UETweenSlider.Begin(delayedSlider.gameObject, 0.5f, 0.1f, 0.25f);
+            var frames = new List<double>();
+            for (int i = 0; i < 6; i++)
+            {
+                EngineLoop.Tick(0.125f);
+                frames.Add(System.Math.Round(delayedSlider.value, 3));
+            }
+            Assert.Equal(new[] { 0.9, 0.9, 0.7, 0.5, 0.3, 0.1 }, frames);
+
             var looped = UETweenSlider.Begin(Host.Add<Slider>("loop").gameObject, 1f, 1f);
             looped.from = 0f;
             looped.style = UETweener.Style.Loop;
@@ -112,6 +123,12 @@ namespace UE.Tests
             Assert.Equal(1, calls);
             Host.Run(0.5f);
             Assert.Equal(1, calls);
+
+            group.PlayAll(() => calls++);
+            Host.Run(1.1f);
+            Assert.Equal(1, calls);
+            Host.Run(1.1f);
+            Assert.Equal(2, calls);
         }
     }
 
