@@ -90,9 +90,14 @@ namespace DRABELIA
 			ran = true;
 			if (openActions != null && openActions.Count > 0)
 			{
+				//立即结束时Action不再回调CheckActionDone，执行完后直接关闭一次
 				for (int i = 0; i < openActions.Count; i++)
 				{
-					openActions[i].DoAction(CheckActionDone);
+					openActions[i].DoAction(doneImmediately ? null : new Action(CheckActionDone));
+				}
+				if (doneImmediately)
+				{
+					Close();
 				}
 			}
 			else

@@ -50,6 +50,10 @@ namespace DRABELIA
             {
                 UIControllerData cd = data.controllerData[i];
                 UIController controller = this.AddController(cd.ctrlName, cd.autoPlayType);
+                if (controller == null)
+                {
+                    continue;
+                }
                 for (int j = 0; j < cd.controllerTabData.Count; j++)
                 {
                     ControllerTabData ctd = cd.controllerTabData[j];

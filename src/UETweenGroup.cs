@@ -35,7 +35,8 @@ namespace DRABELIA
 					tw.mEnded = false;
 					lstCheckTweeners.Add(tw);
 					// This follows onFinished entries whose target is a UETweener, recursively, so
-					// tweeners started one after another also count toward completion.
+					// tweeners started one after another also count toward completion; a tweener
+					// already counted is not followed again, so a chain that loops back ends.
 					CheckTweenFinish(tw);
 					bPlayed = true;
 				}
@@ -56,7 +57,7 @@ namespace DRABELIA
 					if (tw.onFinished[i].target is UETweener)
 					{
 						UETweener _tw = tw.onFinished[i].target as UETweener;
-						if (_tw != null)
+						if (_tw != null && !lstCheckTweeners.Contains(_tw))
 						{
 							_tw.mEnded = false;
 							lstCheckTweeners.Add(_tw);

@@ -18,7 +18,7 @@ namespace DRABELIA
         public override void DoAction(object param, System.Action call)
         {
             base.DoAction(param, call);
-            oriIsShow = actionGo.activeInHierarchy;
+            oriIsShow = actionGo.activeSelf;
             actionGo.SetActive(isShow);
             EndAction();
         }

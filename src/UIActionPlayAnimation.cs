@@ -35,6 +35,8 @@ namespace DRABELIA
                 EndAction();
                 return;
             }
+            if (isFrom) (tween as Tweener).From(isRelative);
+            else tween.SetRelative(isRelative);
             tween.SetDelay(delay)
                 .SetLoops(loops, loopType)
                 .SetAutoKill(autoKill)
@@ -252,6 +254,7 @@ namespace DRABELIA
         public override void Revert()
         {
             base.Revert();
+            if (tween != null) tween.Kill();
             switch (animationType)
             {
                 case UEAnimationType.LocalMove:

@@ -49,7 +49,7 @@ namespace DRABELIA
 		public override void DoAction(object param, System.Action call)
 		{
 			base.DoAction(param, call);
-			oriActive = actionGo.activeInHierarchy;
+			oriActive = actionGo.activeSelf;
 			actionGo.SetActive(true);
 			ParticleSystem particle = null;
 			if (actionGo.HasComponent(out particle, false))

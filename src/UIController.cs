@@ -93,11 +93,11 @@ namespace DRABELIA
             else
             {
                 UnityEngine.Debug.Log("所有的控制状态执行完毕");
+                Reset();
                 if (OnComplete != null)
                 {
                     OnComplete();
                 }
-                Reset();
             }
         }
 
@@ -106,7 +106,10 @@ namespace DRABELIA
         /// </summary>
         public void EndImmediately()
         {
-            currentPage.EndImmediately();
+            if (currentPage != null)
+            {
+                currentPage.EndImmediately();
+            }
         }
 
         public void Reset()

@@ -25,6 +25,12 @@ namespace DG.Tweening
         /// <summary>Independent update ignores time scale; the stand-in has none, so both run alike.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
+
+        /// <summary>The end value is read as an offset from the start.</summary>
+        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
+
+        /// <summary>Runs from the end value (an offset from the current one when relative) back to the current value.</summary>
+        public static Tweener From(this Tweener t, bool isRelative = false) { t.isFrom = true; t.isRelative = isRelative; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
 
@@ -53,6 +59,9 @@ namespace DG.Tweening
     {
         static readonly System.Random random = new System.Random();
 
+        /// <summary>Kills every running tween whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+
         static TweenerCore<T, T, NoOptions> Make<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, object target) =>
             (TweenerCore<T, T, NoOptions>)new TweenerCore<T, T, NoOptions>(getter, setter, endValue, duration, lerp).SetTarget(target);
 
@@ -74,7 +83,7 @@ namespace DG.Tweening
             {
                 switch (mode)
                 {
-                    case RotateMode.Fast: return Quaternion.Slerp(from, Quaternion.Euler(e), f);
+                    case RotateMode.Fast: return Quaternion.Slerp(Quaternion.Euler(s), Quaternion.Euler(e), f);
                     case RotateMode.FastBeyond360: return Quaternion.Euler(Vector3.LerpUnclamped(s, e, f));
                     case RotateMode.LocalAxisAdd: return from * Quaternion.Euler(e * f);
                     default: return Quaternion.Euler(e * f) * from;

@@ -3,6 +3,7 @@
 // or a custom curve, and their callbacks.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -33,7 +34,7 @@ namespace DG.Tweening
         internal float delay, duration, elapsed, delayElapsed;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
-        internal bool autoKill = true, isSpeedBased, isIndependentUpdate, playing = true, started;
+        internal bool autoKill = true, isSpeedBased, isIndependentUpdate, isRelative, isFrom, playing = true, started;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve customEase;
         internal object id, target;
@@ -42,7 +43,8 @@ namespace DG.Tweening
 
         protected Tween() { DOTween.Add(this); }
 
-        /// <summary>Reads the start value once the delay has passed; speed-based tweens turn speed into duration here.</summary>
+        /// <summary>Reads the start value once the delay has passed; a relative end is added to it, a from
+        /// tween swaps the two, and speed-based tweens turn speed into duration here.</summary>
         internal abstract void Startup();
 
         /// <summary>Writes the value at eased position t, loop k of the tween.</summary>
@@ -175,6 +177,13 @@ namespace DG.Tweening
             tweens.Add(t);
         }
 
+        internal static int Kill(object target, bool complete)
+        {
+            var killed = tweens.Where(t => t.active && Equals(t.target, target)).ToArray();
+            foreach (var t in killed) t.Kill(complete);
+            return killed.Length;
+        }
+
         internal static void Step(float dt)
         {
             foreach (var t in tweens.ToArray()) t.Update(dt);
@@ -240,6 +249,8 @@ namespace DG.Tweening.Core
         {
             if (startup != null) startup();
             else if (getter() is T2 start) startValue = start;
+            if (isRelative) endValue = (T2)((dynamic)startValue + endValue);
+            if (isFrom) (startValue, endValue) = (endValue, startValue);
             if (isSpeedBased && distance != null) duration = duration > 0 ? distance(startValue, endValue) / duration : 0f;
         }
 

@@ -167,6 +167,74 @@ namespace UE.Tests
         }
 
         [Fact]
+        public void DisplayAndEffectRevertToTheirOwnActiveFlagUnderAnInactiveParent()
+        {
+            Host.Reset();
+            var parent = Host.Node("parent", null, false);
+            var shown = Host.Node("shown", parent.transform);
+            var fx = Host.Node("fx", parent.transform);
+            var actions = new[] { UIActionFactory.CreateUIAction(new UIActionData { actionType = UIActionType.Display, go = shown }), UIActionFactory.CreateUIAction(new UIActionData { actionType = UIActionType.PlayEffect, go = fx }) };
+            foreach (var action in actions) action.DoAction(null);
+            Assert.False(shown.activeSelf);
+            foreach (var action in actions) action.Revert();
+            Assert.True(shown.activeSelf && fx.activeSelf);
+        }
+
+        [Fact]
+        public void EndImmediatelyClosesThePlayingTabOnceAndIsHarmlessBeforePlay()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var moved = Host.Node("moved", root.transform);
+            var badge = Host.Node("badge", root.transform, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var ctrl = NewController(data, "main");
+            var move = Act(UIActionType.Position, "moved");
+            move.posValue = new Vector3(30, 0, 0);
+            move.byAnim = true;
+            move.animTime = 1f;
+            Tab(ctrl, 0, move);
+            Tab(ctrl, 0, Show("badge", true));
+            var main = Build(data, root).GetController("main");
+            int completed = 0;
+            main.AddComplete(() => completed++);
+
+            main.EndImmediately();
+            main.Play();
+            Host.Run(0.2f);
+            main.EndImmediately();
+            Assert.True(badge.activeSelf);
+            Assert.Equal(1, completed);
+            Host.Run(1.2f);
+            Assert.Equal(new Vector3(30, 0, 0), moved.transform.localPosition);
+            Assert.Equal(1, completed);
+            Assert.Equal(-1, main.selectedIndex);
+        }
+
+        [Fact]
+        public void ACompletionSubscriberThatPlaysAgainStartsAWholeNewRun()
+        {
+            Host.Reset();
+            var root = Host.Node("root", null, false);
+            var badge = Host.Node("badge", root.transform, false);
+            var data = ScriptableObject.CreateInstance<UEControllerData>();
+            var ctrl = NewController(data, "main");
+            Tab(ctrl, 0, Act(UIActionType.Event));
+            Tab(ctrl, 0.5f, Show("badge", true));
+            var main = Build(data, root).GetController("main");
+            int completed = 0;
+            main.AddComplete(() => { if (++completed == 1) main.Play(); });
+
+            main.Play();
+            Host.Run(0.6f);
+            Assert.Equal(1, completed);
+            Assert.Equal(1, main.selectedIndex);
+            Host.Run(0.6f);
+            Assert.Equal(2, completed);
+            Assert.Equal(-1, main.selectedIndex);
+        }
+
+        [Fact]
         public void RevertIsRefusedWhileAControllerPlays()
         {
             Host.Reset();
@@ -232,8 +300,10 @@ namespace UE.Tests
             var root = Host.Node("root", null, false);
             var moved = Host.Node("moved", root.transform);
             var data = ScriptableObject.CreateInstance<UEControllerData>();
+            data.controllerData[0].ctrlName = "";
             Tab(NewController(data, "main"), 0, Act(UIActionType.Position, "moved"));
             var controller = Build(data, root);
+            Assert.Single(controller.Controllers);
 
             controller.SetCtrlActionParam("main", 0, 0, new Vector3(7, 8, 0));
             controller.RePlay("main");
@@ -276,8 +346,14 @@ namespace UE.Tests
             var shaken = Host.Node("shaken");
             var moved = Host.Node("moved");
             var jolted = Host.Node("jolted");
+            var shifted = Host.Node("shifted");
+            shifted.transform.localPosition = new Vector3(1, 1, 0);
+            var arrived = Host.Node("arrived");
+            arrived.transform.localPosition = new Vector3(6, 0, 0);
             var cases = new[]
             {
+                new UIActionData { go = shifted, animationType = UEAnimationType.LocalMove, isRelative = true, endValueV3 = new Vector3(4, 0, 0) },
+                new UIActionData { go = arrived, animationType = UEAnimationType.LocalMove, isFrom = true, endValueV3 = new Vector3(2, 0, 0) },
                 new UIActionData { go = image.gameObject, animationType = UEAnimationType.Color, endValueColor = new Color(0, 0, 1, 1) },
                 new UIActionData { go = group.gameObject, animationType = UEAnimationType.Fade, endValueFloat = 0.2f },
                 new UIActionData { go = text.gameObject, animationType = UEAnimationType.TextNum, optionalInt0 = 52 },
@@ -300,6 +376,8 @@ namespace UE.Tests
             }
 
             Host.Run(0.5f);
+            Host.Near(new Vector3(3, 1, 0), shifted.transform.localPosition);
+            Host.Near(new Vector3(4, 0, 0), arrived.transform.localPosition);
             Assert.Equal("32", text.text);
             Assert.Equal("wxcd", words.text);
             Assert.True(shaken.transform.localScale != Vector3.one);
@@ -312,6 +390,8 @@ namespace UE.Tests
             Host.Near(new Vector3(0, 0, 90), turned.transform.localRotation.eulerAngles);
             Host.Near(Vector3.one, shaken.transform.localScale);
             Host.Near(new Vector3(4, 8, 0), moved.transform.localPosition);
+            Host.Near(new Vector3(5, 1, 0), shifted.transform.localPosition);
+            Host.Near(new Vector3(6, 0, 0), arrived.transform.localPosition);
             Host.Near(Vector3.zero, jolted.transform.localPosition);
             Assert.True(jolted.transform.localRotation == Quaternion.identity);
 

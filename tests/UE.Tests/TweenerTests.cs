@@ -129,6 +129,12 @@ namespace UE.Tests
             Assert.Equal(1, calls);
             Host.Run(1.1f);
             Assert.Equal(2, calls);
+
+            chained.onFinished.Add(new EventDelegate(first, "PlayForward"));
+            group.PlayAll(() => calls++);
+            Assert.Equal(2, group.lstCheckTweeners.Count);
+            Host.Run(2.2f);
+            Assert.Equal(3, calls);
         }
     }
 
