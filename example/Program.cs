@@ -23,6 +23,7 @@ static class Program
         UEDelegate.OnPlayUISound = key => { Console.WriteLine("sound played: " + key); return 0; };
         Node("EventSystem", null).AddComponent<EventSystem>().gameObject.AddComponent<CustomInputModule>();
         var canvas = Node("Canvas", null).AddComponent<Canvas>();
+        canvas.gameObject.AddComponent<GraphicRaycaster>();
 
         var panel = Node("Panel", canvas.transform, false);
         var tip = Node("Tip", panel.transform, false);

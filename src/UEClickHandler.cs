@@ -83,6 +83,7 @@ namespace DRABELIA
             
             downEvent.RemoveListener(LongPressPointerDown);
             upEvent.RemoveListener(LongPressPointerUp);
+            CancelInvoke("CallLongPressAction");
         }
 
         private void LongPressPointerDown(BaseEventData eventData) {

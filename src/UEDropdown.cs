@@ -47,25 +47,27 @@ namespace DRABELIA
                     soundKeySelf = dropSound;
                 }
                 PlaySoundByName(soundKeySelf);
-            });
 
-            if (dropdown.template != null)
-            {
-                var rect = dropdown.template.GetComponent<ScrollRect>();
-                if (rect != null)
+                // The list shown on click is a new copy of the template, which carries no listener
+                // added at run time, so the scroll sound is hooked to the shown list here.
+                if (dropdown.template != null)
                 {
-                    rect.onValueChanged.AddListener((value) =>
+                    var rect = GetComponentInChildren<ScrollRect>();
+                    if (rect != null)
                     {
-                        var soundKeySelf = soundKey;
-
-                        if (!string.IsNullOrEmpty(scrollviewMoveSound))
+                        rect.onValueChanged.AddListener((value) =>
                         {
-                            soundKeySelf = scrollviewMoveSound;
-                        }
-                        PlaySoundByName(soundKeySelf);
-                    });
+                            var soundKeySelf = soundKey;
+
+                            if (!string.IsNullOrEmpty(scrollviewMoveSound))
+                            {
+                                soundKeySelf = scrollviewMoveSound;
+                            }
+                            PlaySoundByName(soundKeySelf);
+                        });
+                    }
                 }
-            }
+            });
 
             dropdown.onValueChanged.AddListener((index) =>
           {

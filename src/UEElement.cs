@@ -110,6 +110,7 @@ namespace DRABELIA
 			if (componentInParent != null)
 			{
 				this._canvas = base.gameObject.AddComponent<Canvas>();
+				base.gameObject.GetOrAddComponent<GraphicRaycaster>();
 				this._canvas.overrideSorting = true;
 				this._canvas.sortingOrder = componentInParent.sortingOrder + this.orderAdjust;
 			}
@@ -149,7 +150,7 @@ namespace DRABELIA
 				{
 					return;
 				}
-				if (bGrey && !this._isGray)
+				if (bGrey && component.material != this._imageGreyMaterial)
 				{
 					this._oriImageMaterial = component.material;
 				}
@@ -227,7 +228,7 @@ namespace DRABELIA
 			{
 				this.actionGameObjectCacheDic.Add(action, delegate (BaseEventData a)
 				{
-					action(a.selectedObject);
+					action(base.gameObject);
 				});
 			}
 			return this.actionGameObjectCacheDic[action];

@@ -565,11 +565,12 @@ namespace DRABELIA
 		}
 
 		/// <summary>
-		/// Returns null outside 0..itemCount-1; otherwise the grid child at that sibling index.
+		/// Returns null outside the grid's children (in loop mode itemCount is the virtual count and
+		/// only the shown cells are children); otherwise the grid child at that sibling index.
 		/// </summary>
 		public GameObject GetItem(int idx)
 		{
-			bool flag = idx < 0 || idx >= this.itemCount;
+			bool flag = idx < 0 || idx >= this.layoutGroup.transform.childCount;
 			GameObject result;
 			if (flag)
 			{

@@ -1,7 +1,8 @@
 /*
  * A page element that carries an id, an optional open parameter and serialized bgm and state
- * strings, and sets its drawing order through a Canvas on its own object; Show, Hide and the audio
- * hooks are empty virtuals for subclasses.
+ * strings, and sets its drawing order through a Canvas on its own object, with a GraphicRaycaster
+ * so that the page still takes input; Show, Hide and the audio hooks are empty virtuals for
+ * subclasses.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -27,18 +28,20 @@ namespace DRABELIA
 		public void SetCanvasOrder(int order)
 		{
 			this._canvas = base.gameObject.GetOrAddComponent<Canvas>();
+			base.gameObject.GetOrAddComponent<GraphicRaycaster>();
 			this._canvas.overrideSorting = true;
 			this._canvas.sortingOrder = order;
 		}
 
 		/// <summary>
 		/// Ensures a Canvas exists. With overrideSorting on it returns that canvas's order;
-		/// otherwise it returns the order of the Canvas that GetComponentInParent finds, or 0 if
-		/// there is none.
+		/// otherwise it returns the order of the nearest Canvas above this object, or 0 if there
+		/// is none.
 		/// </summary>
 		public int GetCanvasOrder()
 		{
 			this._canvas = base.gameObject.GetOrAddComponent<Canvas>();
+			base.gameObject.GetOrAddComponent<GraphicRaycaster>();
 			bool overrideSorting = this._canvas.overrideSorting;
 			int result;
 			if (overrideSorting)
@@ -47,7 +50,7 @@ namespace DRABELIA
 			}
 			else
 			{
-				Canvas componentInParent = base.GetComponentInParent<Canvas>();
+				Canvas componentInParent = base.transform.parent != null ? base.transform.parent.GetComponentInParent<Canvas>() : null;
 				bool flag = componentInParent != null;
 				if (flag)
 				{

@@ -2,10 +2,11 @@
  * Passes pointer down, up and click events on to the objects underneath the pointer. Each handler
  * raycasts everything under the pointer and skips the object the current raycast hit. It then
  * executes the handler on the next hit, or on every remaining hit when passAll is set. A click
- * also sends a submit.
+ * also sends a submit, except to selectables, which the click itself presses.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using System.Collections.Generic;
 
 namespace DRABELIA
@@ -30,7 +31,7 @@ namespace DRABELIA
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			this.PassEvent<ISubmitHandler>(eventData, ExecuteEvents.submitHandler);
+			this.PassEvent<ISubmitHandler>(eventData, (handler, data) => { if (!(handler is Selectable)) ExecuteEvents.submitHandler(handler, data); });
 			this.PassEvent<IPointerClickHandler>(eventData, ExecuteEvents.pointerClickHandler);
 		}
 

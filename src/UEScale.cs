@@ -2,7 +2,8 @@
  * Shrinks a target when a UEElement reports a pointer press and restores it on release, using
  * DOTween scale tweens. When the target has a Button, it also widens the raycast padding of the
  * button graphic while pressed, so the clickable area stays about as large as before the shrink.
- * Start caches the rest scale and registers both handlers, and OnDisable resets scale and padding.
+ * Start caches the rest scale and registers both handlers, and OnDisable stops the running tweens
+ * and resets scale and padding.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -145,8 +146,8 @@ namespace DRABELIA
 			if (UICom != null)
 			{
 				if (!mStarted) Start();
-				// On disable, the target is set to hover rather than to the cached rest scale.
-				this.tweenTarget.localScale = hover;
+				this.tweenTarget.DOKill();
+				this.tweenTarget.localScale = mScale;
 				if (this.btn != null)
 				{
 					btn.targetGraphic.raycastPadding = initPos;

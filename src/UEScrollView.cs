@@ -62,7 +62,7 @@ namespace DRABELIA
 
         public void moveToIndex(int index)
         {
-            if (index < 1 || itemCount == 0)
+            if (index < 1 || index >= itemCount)
                 return;
             StartCoroutine(waitForLayoutInitialization(index));
         }
@@ -82,7 +82,7 @@ namespace DRABELIA
                 }
                 else
                 {
-                    float offet = -targetRect.anchoredPosition.y + targetRect.sizeDelta.y / 2;
+                    float offet = -targetRect.anchoredPosition.y - targetRect.sizeDelta.y / 2;
                     curRect.anchoredPosition = new Vector2(curRect.anchoredPosition.x, offet);
                 }
             }

@@ -74,7 +74,7 @@ namespace DRABELIA
             if (Text == null || Text.fontSharedMaterial == null)
                 return;
 
-            if (bGrey && !_isGray)
+            if (bGrey && Text.fontMaterial != m_TMP_GrayMat)
             {
                 m_srcMat = Text.fontMaterial;
             }

@@ -62,18 +62,19 @@ namespace DRABELIA
                         SetSelect(buttons[i], false);
                     }
                     _currentIndx = value;
-                    if (_currentIndx >= count)
-                    {
-                        _currentIndx = count - 1;
-                    }
                     if (_currentIndx < 0)
                     {
                         _currentIndx = allowSwitchOff ? -1 : 0;
                     }
+                    if (_currentIndx >= count)
+                    {
+                        _currentIndx = count - 1;
+                    }
                     if (_currentIndx >= 0)
                     {
                         SetSelect(buttons[_currentIndx], true);
-                        panels[_currentIndx].gameObject.SetActive(true);
+                        if (panelGroup != null)
+                            panels[_currentIndx].gameObject.SetActive(true);
                     }
                 }
             }
@@ -133,7 +134,7 @@ namespace DRABELIA
             {
                 if (_panels == null)
                 {
-                    _panels = new UEContainer[count];
+                    _panels = new UEContainer[panelGroup != null ? count : 0];
                     for (int i = 0; i < _panels.Length; i++)
                     {
                         _panels[i] = panelGroup.transform.GetChildComponent<UEContainer>(i);

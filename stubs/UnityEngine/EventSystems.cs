@@ -139,8 +139,9 @@ namespace UnityEngine.EventSystems
             if (current == this) current = null;
         }
 
-        /// <summary>Every active Graphic with raycastTarget whose world rect, less its raycastPadding,
-        /// holds the position, front to back (last drawn first).</summary>
+        /// <summary>Every active Graphic with raycastTarget, whose nearest Canvas has an enabled
+        /// GraphicRaycaster and whose world rect, less its raycastPadding, holds the position, front
+        /// to back (last drawn first).</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -150,7 +151,9 @@ namespace UnityEngine.EventSystems
             for (int i = drawn.Count - 1; i >= 0; i--)
             {
                 var g = drawn[i];
-                if (g.isActiveAndEnabled && g.raycastTarget && g.Contains(eventData.position))
+                var canvas = g.GetComponentInParent<Canvas>();
+                var raycaster = canvas != null ? canvas.GetComponent<GraphicRaycaster>() : null;
+                if (g.isActiveAndEnabled && g.raycastTarget && raycaster != null && raycaster.isActiveAndEnabled && g.Contains(eventData.position))
                     raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }

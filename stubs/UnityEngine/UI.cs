@@ -1,6 +1,6 @@
-// Stand-in for uGUI (UnityEngine.UI): graphics, selectables, ScrollRect, layout groups and
-// ContentSizeFitter. There is no renderer and no layout pass; value setters raise their
-// onValueChanged only when the value changes.
+// Stand-in for uGUI (UnityEngine.UI): graphics, selectables, ScrollRect, the graphic raycaster,
+// layout groups and ContentSizeFitter. There is no renderer and no layout pass; value setters raise
+// their onValueChanged only when the value changes, and a clicked dropdown shows a copy of its template.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -76,7 +76,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -86,6 +86,9 @@ namespace UnityEngine.UI
         {
             if (isActiveAndEnabled) onClick.Invoke();
         }
+
+        /// <summary>A submit presses the button as a click does.</summary>
+        public virtual void OnSubmit(BaseEventData eventData) => OnPointerClick(null);
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -122,13 +125,22 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         public class DropdownEvent : UnityEvent<int> { }
 
         public DropdownEvent onValueChanged = new DropdownEvent();
         public RectTransform template;
         [SerializeField] int m_Value;
+        GameObject m_List;
+
+        /// <summary>A click shows an active copy of the template beside it, or hides the shown one.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!isActiveAndEnabled || template == null) return;
+            if (m_List != null) Destroy(m_List);
+            else (m_List = Instantiate(template.gameObject, template.parent)).SetActive(true);
+        }
 
         public int value
         {
@@ -177,6 +189,10 @@ namespace UnityEngine.UI
 
         public virtual void OnEndDrag(PointerEventData eventData) { }
     }
+
+    /// <summary>Lets the event system hit the graphics whose nearest Canvas is its own.</summary>
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : UIBehaviour { }
 
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour

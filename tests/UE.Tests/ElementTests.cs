@@ -35,7 +35,7 @@ namespace UE.Tests
             element.AddDragAction(drag);
             element.AddEndDragAction(end);
             element.AddEndDragAction(d => log.Add("end2"));
-            system.SetSelectedGameObject(element.gameObject);
+            system.SetSelectedGameObject(system.gameObject);
 
             Send(element, ExecuteEvents.pointerDownHandler);
             Send(element, ExecuteEvents.beginDragHandler);
@@ -108,6 +108,12 @@ namespace UE.Tests
             Assert.Same(grey, child.rawImage.material);
             parent.SetGray(false, true);
             Assert.False(child.isGray);
+            Assert.NotSame(grey, child.rawImage.material);
+
+            parent.SetGray(true, true);
+            child.isGray = true;
+            parent.SetGray(false, true);
+            child.isGray = false;
             Assert.NotSame(grey, child.rawImage.material);
         }
 

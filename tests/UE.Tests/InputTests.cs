@@ -14,7 +14,7 @@ namespace UE.Tests
             Host.Reset();
             var events = Host.Add<EventSystem>("EventSystem");
             events.gameObject.AddComponent<CustomInputModule>();
-            return Host.Add<Canvas>("Canvas").transform;
+            return Host.Add<GraphicRaycaster>("Canvas").transform;
         }
 
         static T Graphic<T>(string name, Transform parent, float x) where T : Component
@@ -53,6 +53,9 @@ namespace UE.Tests
             var plain = Graphic<UEEmpty>("plain", canvas, 200);
             plain.AddDragAction(() => log.Add("plain drag"));
             plain.AddClickAction(() => log.Add("plain click"));
+            var sorted = Graphic<UEEmpty>("sorted", canvas, 400);
+            sorted.orderAdjust = 2;
+            sorted.AddClickAction(() => log.Add("sorted click"));
 
             Drag(new Vector2(-200, 0), new Vector2(-180, 30));
             Assert.Equal(new Vector2(0, 30), scroll.content.anchoredPosition);
@@ -63,6 +66,8 @@ namespace UE.Tests
             Drag(new Vector2(200, 0), new Vector2(210, 10));
             Assert.Equal(new[] { "plain click" }, log);
             Assert.Same(plain.gameObject, EventSystem.current.currentSelectedGameObject);
+            Drag(new Vector2(400, 0), new Vector2(400, 0));
+            Assert.Equal(new[] { "plain click", "sorted click" }, log);
         }
 
         [Theory]
@@ -72,6 +77,8 @@ namespace UE.Tests
         {
             var canvas = Scene();
             var log = new List<string>();
+            int pressed = 0;
+            Graphic<Button>("button", canvas, 0).onClick.AddListener(() => pressed++);
             foreach (var name in new[] { "bottom", "middle" })
             {
                 var below = Graphic<UEEmpty>(name, canvas, 0);
@@ -95,6 +102,7 @@ namespace UE.Tests
             expected.Add("middle click");
             if (passAll) expected.Add("bottom click");
             Assert.Equal(expected, log);
+            Assert.Equal(passAll ? 1 : 0, pressed);
         }
 
         [Fact]
@@ -126,7 +134,7 @@ namespace UE.Tests
             EngineLoop.SetPointer(Vector2.zero, true);
             Host.Run(0.1f);
             scale.enabled = false;
-            Host.Near(scale.hover, button.transform.localScale);
+            Host.Near(Vector3.one, button.transform.localScale);
             Assert.Equal(0f, button.targetGraphic.raycastPadding.w);
         }
     }

@@ -71,7 +71,7 @@ namespace UE.Tests
             view.moveToIndex(2);
             Assert.Equal(0f, content.anchoredPosition.y);
             EngineLoop.Tick(0.02f);
-            Assert.Equal(150f + 30f, content.anchoredPosition.y);
+            Assert.Equal(150f - 30f, content.anchoredPosition.y);
             Scroll(content);
             Assert.Equal(new[] { "swish" }, Host.Sounds);
         }
@@ -161,6 +161,8 @@ namespace UE.Tests
             view.RefillCells(2);
             Assert.Equal(new[] { 2, 3, 4, 5, 6 }, shown);
             Assert.Equal(5, view.scrollRect.content.childCount);
+            Assert.Same(view.scrollRect.content.GetChild(4).gameObject, view.GetItem(4));
+            Assert.Null(view.GetItem(10));
             shown.Clear();
             view.RefreshCells();
             Assert.Equal(new[] { 2, 3, 4, 5, 6 }, shown);

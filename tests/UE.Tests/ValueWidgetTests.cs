@@ -57,6 +57,7 @@ namespace UE.Tests
             var dropdown = Host.Add<UEDropdown>("dropdown");
             var template = Host.Add<ScrollRect>("template", dropdown.transform);
             template.content = Host.Node("content", template.transform).GetComponent<RectTransform>();
+            template.gameObject.SetActive(false);
             dropdown.dropdown.template = template.GetComponent<RectTransform>();
             dropdown.dropSound = "drop";
             dropdown.itemSelectedSound = "pick";
@@ -69,7 +70,7 @@ namespace UE.Tests
 
             Host.Click(dropdown);
             dropdown.value = 2;
-            template.OnDrag(new PointerEventData(null) { delta = new Vector2(0, 5) });
+            dropdown.GetComponentInChildren<ScrollRect>().OnDrag(new PointerEventData(null) { delta = new Vector2(0, 5) });
             Host.Click(tmp);
             tmp.value = 3;
             Assert.Equal(3, picked);

@@ -133,6 +133,14 @@ namespace UE.Tests
             Assert.Equal(1, panelGroup.transform.childCount);
             view.Reset();
             Assert.Equal(0, view.currentIndex);
+
+            var bare = Host.Add<UETabView>("bare");
+            var bareButtons = Host.Add<UEContainer>("ButtonGroup", bare.transform);
+            for (int i = 0; i < 2; i++) Button("tab" + i, bareButtons.transform);
+            EngineLoop.Tick(0.02f);
+            Host.Click(bare.buttons[1]);
+            Assert.Equal(1, bare.currentIndex);
+            Assert.True(bare.buttons[1].selectNode.gameObject.activeSelf);
         }
 
         [Fact]
@@ -189,13 +197,20 @@ namespace UE.Tests
         public void TmpTextGreysWithAGreyCopyOfItsFontMaterial(string shader, string greyShader)
         {
             Host.Reset();
-            var text = Host.Add<UETMPText>("text");
+            var parent = Host.Add<UEEmpty>("parent");
+            var text = Host.Add<UETMPText>("text", parent.transform);
             var source = new Material(Shader.Find(shader));
             source.EnableKeyword("OUTLINE_ON");
             text.Text.fontMaterial = source;
             text.isGray = true;
             Assert.Equal(greyShader, text.Text.fontMaterial.shader.name);
             Assert.Equal("OUTLINE_ON", text.Text.fontMaterial.enabledKeywords[0].name);
+            text.isGray = false;
+            Assert.Same(source, text.Text.fontMaterial);
+
+            parent.SetGray(true, true);
+            text.isGray = true;
+            parent.SetGray(false, true);
             text.isGray = false;
             Assert.Same(source, text.Text.fontMaterial);
         }
