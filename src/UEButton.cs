@@ -20,8 +20,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._button == null;
-				if (flag)
+				if (this._button == null)
 				{
 					this._button = base.GetComponent<Button>();
 				}
@@ -33,8 +32,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._title == null;
-				if (flag)
+				if (this._title == null)
 				{
 					this._title = base.transform.FindComponent<Text>("background/txt_title");
 				}
@@ -50,8 +48,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._buttonImage == null;
-				if (flag)
+				if (this._buttonImage == null)
 				{
 					this._buttonImage = base.GetComponent<Image>();
 				}
@@ -67,8 +64,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._background == null;
-				if (flag)
+				if (this._background == null)
 				{
 					// Null when there is no background child.
 					this._background = ((this.normalNode != null) ? this.normalNode.GetComponent<Image>() : null);
@@ -81,8 +77,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._normalNode == null;
-				if (flag)
+				if (this._normalNode == null)
 				{
 					this._normalNode = base.transform.Find("background");
 				}
@@ -106,14 +101,14 @@ namespace DRABELIA
 			}
 			set
 			{
-				this.button.enabled = (base.enabled = value);
+				this.button.enabled = base.enabled = value;
 			}
 		}
 
 		public override void FillContent()
 		{
 			base.FillContent();
-			this.AddClickAction(new UnityAction(this.PlayClickSound));
+			this.AddClickAction(this.PlayClickSound);
 		}
 
 		/// <summary>
@@ -123,25 +118,22 @@ namespace DRABELIA
 		/// </summary>
 		protected override void PlayClickSound()
 		{
-			string text = this.soundKey;
-			bool flag = this.isGray;
-			if (flag)
+			string soundKeySelf = this.soundKey;
+			if (this.isGray)
 			{
-				bool flag2 = this.soundStateList != null && this.soundStateList.Count > 1 && !string.IsNullOrEmpty(this.soundStateList[1]);
-				if (flag2)
+				if (this.soundStateList != null && this.soundStateList.Count > 1 && !string.IsNullOrEmpty(this.soundStateList[1]))
 				{
-					text = this.soundStateList[1];
+					soundKeySelf = this.soundStateList[1];
 				}
 			}
 			else
 			{
-				bool flag3 = this.soundStateList != null && this.soundStateList.Count > 0 && !string.IsNullOrEmpty(this.soundStateList[0]);
-				if (flag3)
+				if (this.soundStateList != null && this.soundStateList.Count > 0 && !string.IsNullOrEmpty(this.soundStateList[0]))
 				{
-					text = this.soundStateList[0];
+					soundKeySelf = this.soundStateList[0];
 				}
 			}
-			this.PlaySoundByName(text);
+			this.PlaySoundByName(soundKeySelf);
 		}
 
 		/// <summary>
@@ -151,18 +143,15 @@ namespace DRABELIA
 		/// </summary>
 		public void SetSelect(bool select, bool ctrlBackground)
 		{
-			bool flag = this.selectNode != null;
-			if (flag)
+			if (this.selectNode != null)
 			{
 				this.selectNode.gameObject.SetActive(select);
 			}
-			bool flag2 = ctrlBackground && this.normalNode != null;
-			if (flag2)
+			if (ctrlBackground && this.normalNode != null)
 			{
 				this.normalNode.gameObject.SetActive(!select);
 			}
-			bool flag3 = this.buttonImage != null && this.buttonImage.color.a > 0f;
-			if (flag3)
+			if (this.buttonImage != null && this.buttonImage.color.a > 0f)
 			{
 				this.buttonImage.enabled = !select;
 			}

@@ -23,7 +23,7 @@ namespace DRABELIA
 			base.FillContent();
 			if (!string.IsNullOrEmpty(this.soundKey))
 			{
-				this.AddClickAction(new UnityEngine.Events.UnityAction(this.PlayClickSound));
+				this.AddClickAction(this.PlayClickSound);
 			}
 		}
 

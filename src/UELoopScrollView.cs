@@ -60,22 +60,18 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool isLoop = this.isLoop;
-				int result;
-				if (isLoop)
+				if (this.isLoop)
 				{
-					result = this.scrollRect.totalCount;
+					return this.scrollRect.totalCount;
 				}
 				else
 				{
-					result = this.layoutGroup.transform.childCount;
+					return this.layoutGroup.transform.childCount;
 				}
-				return result;
 			}
 			set
 			{
-				bool isLoop = this.isLoop;
-				if (isLoop)
+				if (this.isLoop)
 				{
 					this.scrollRect.totalCount = value;
 				}
@@ -85,25 +81,23 @@ namespace DRABELIA
 					// template under the grid, or makes a bare RectTransform at unit scale when
 					// there is none, and names each new item by its index: going from 2 to 4 adds
 					// item2 and item3.
-					bool flag = this.itemCount != value && value >= 0;
-					if (flag)
+					if (this.itemCount != value && value >= 0)
 					{
 						for (int i = this.itemCount; i < value; i++)
 						{
-							GameObject gameObject = null;
-							bool flag2 = this.listItem != null;
-							if (flag2)
+							GameObject item = null;
+							if (this.listItem != null)
 							{
-								gameObject = UnityEngine.Object.Instantiate<GameObject>(this.listItem.gameObject, this.layoutGroup.transform);
+								item = UnityEngine.Object.Instantiate(this.listItem.gameObject, this.layoutGroup.transform);
 							}
 							else
 							{
-								gameObject = new GameObject();
-								RectTransform rectTransform = gameObject.AddComponent<RectTransform>();
+								item = new GameObject();
+								RectTransform rectTransform = item.AddComponent<RectTransform>();
 								rectTransform.SetParent(this.layoutGroup.transform);
 								rectTransform.localScale = Vector3.one;
 							}
-							gameObject.name = "item" + i.ToString();
+							item.name = "item" + i;
 						}
 						// Shrinking destroys children from the last one backwards and stops if it
 						// reaches the template, so the template survives and the count can stay
@@ -112,8 +106,7 @@ namespace DRABELIA
 						while (this.layoutGroup.transform.childCount > value)
 						{
 							Transform child = this.layoutGroup.transform.GetChild(this.layoutGroup.transform.childCount - 1);
-							bool flag3 = this.listItem != null && this.listItem.transform == child;
-							if (flag3)
+							if (this.listItem != null && this.listItem.transform == child)
 							{
 								break;
 							}
@@ -138,8 +131,7 @@ namespace DRABELIA
 			set
 			{
 				// The approximate comparison skips redundant writes and cell-size recomputes.
-				bool flag = Mathf.Approximately(this.leftPadding, value);
-				if (!flag)
+				if (!Mathf.Approximately(this.leftPadding, value))
 				{
 					this.viewport.offsetMin = this.viewport.offsetMin.SetX(value);
 					this.AutoSetCellSize();
@@ -155,8 +147,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = Mathf.Approximately(this.rightPadding, value);
-				if (!flag)
+				if (!Mathf.Approximately(this.rightPadding, value))
 				{
 					this.viewport.offsetMax = this.viewport.offsetMax.SetX(-value);
 					this.AutoSetCellSize();
@@ -172,8 +163,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = Mathf.Approximately(this.upPadding, value);
-				if (!flag)
+				if (!Mathf.Approximately(this.upPadding, value))
 				{
 					this.viewport.offsetMax = this.viewport.offsetMax.SetY(-value);
 					this.AutoSetCellSize();
@@ -189,8 +179,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = Mathf.Approximately(this.downPadding, value);
-				if (!flag)
+				if (!Mathf.Approximately(this.downPadding, value))
 				{
 					this.viewport.offsetMin = this.viewport.offsetMin.SetY(value);
 					this.AutoSetCellSize();
@@ -210,8 +199,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = this.layoutLeftPadding == value;
-				if (!flag)
+				if (this.layoutLeftPadding != value)
 				{
 					this.layoutGroup.padding.left = value;
 					this.AutoSetCellSize();
@@ -227,8 +215,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = this.layoutRightPadding == value;
-				if (!flag)
+				if (this.layoutRightPadding != value)
 				{
 					this.layoutGroup.padding.right = value;
 					this.AutoSetCellSize();
@@ -244,8 +231,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = this.layoutUpPadding == value;
-				if (!flag)
+				if (this.layoutUpPadding != value)
 				{
 					this.layoutGroup.padding.top = value;
 					this.AutoSetCellSize();
@@ -261,8 +247,7 @@ namespace DRABELIA
 			}
 			set
 			{
-				bool flag = this.layoutDownPadding == value;
-				if (!flag)
+				if (this.layoutDownPadding != value)
 				{
 					this.layoutGroup.padding.bottom = value;
 					this.AutoSetCellSize();
@@ -278,8 +263,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._scrollRect == null;
-				if (flag)
+				if (this._scrollRect == null)
 				{
 					this._scrollRect = base.GetComponent<LoopScrollRect>();
 				}
@@ -303,8 +287,7 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this._layoutGroup == null;
-				if (flag)
+				if (this._layoutGroup == null)
 				{
 					this._layoutGroup = this.scrollRect.content.GetComponent<GridLayoutGroup>();
 				}
@@ -333,32 +316,29 @@ namespace DRABELIA
 		/// </summary>
 		private void SetHorizontalFitter()
 		{
-			bool horizontal = this.scrollRect.horizontal;
-			if (horizontal)
+			if (this.scrollRect.horizontal)
 			{
 				RectTransform rectTransform = this.layoutGroup.transform as RectTransform;
 				rectTransform.anchorMin = rectTransform.anchorMin.SetX(0f);
 				rectTransform.anchorMax = rectTransform.anchorMax.SetX(0f);
-				ContentSizeFitter component = this.layoutGroup.GetComponent<ContentSizeFitter>();
-				bool flag = component != null;
-				if (flag)
+				ContentSizeFitter fitter = this.layoutGroup.GetComponent<ContentSizeFitter>();
+				if (fitter != null)
 				{
-					component.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+					fitter.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
 				}
 			}
 			else
 			{
-				ContentSizeFitter component2 = this.layoutGroup.GetComponent<ContentSizeFitter>();
-				bool flag2 = component2 != null;
-				if (flag2)
+				ContentSizeFitter fitter = this.layoutGroup.GetComponent<ContentSizeFitter>();
+				if (fitter != null)
 				{
-					component2.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
+					fitter.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
 				}
-				RectTransform rectTransform2 = this.layoutGroup.transform as RectTransform;
-				rectTransform2.anchorMin = rectTransform2.anchorMin.SetX(0f);
-				rectTransform2.anchorMax = rectTransform2.anchorMax.SetX(1f);
-				rectTransform2.offsetMin = rectTransform2.offsetMin.SetX(0f);
-				rectTransform2.offsetMax = rectTransform2.offsetMax.SetX(0f);
+				RectTransform rectTransform = this.layoutGroup.transform as RectTransform;
+				rectTransform.anchorMin = rectTransform.anchorMin.SetX(0f);
+				rectTransform.anchorMax = rectTransform.anchorMax.SetX(1f);
+				rectTransform.offsetMin = rectTransform.offsetMin.SetX(0f);
+				rectTransform.offsetMax = rectTransform.offsetMax.SetX(0f);
 			}
 		}
 
@@ -382,32 +362,29 @@ namespace DRABELIA
 		/// </summary>
 		private void SetVerticalFitter()
 		{
-			bool vertical = this.scrollRect.vertical;
-			if (vertical)
+			if (this.scrollRect.vertical)
 			{
 				RectTransform rectTransform = this.layoutGroup.transform as RectTransform;
 				rectTransform.anchorMin = rectTransform.anchorMin.SetY(1f);
 				rectTransform.anchorMax = rectTransform.anchorMax.SetY(1f);
-				ContentSizeFitter component = this.layoutGroup.GetComponent<ContentSizeFitter>();
-				bool flag = component != null;
-				if (flag)
+				ContentSizeFitter fitter = this.layoutGroup.GetComponent<ContentSizeFitter>();
+				if (fitter != null)
 				{
-					component.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+					fitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
 				}
 			}
 			else
 			{
-				ContentSizeFitter component2 = this.layoutGroup.GetComponent<ContentSizeFitter>();
-				bool flag2 = component2 != null;
-				if (flag2)
+				ContentSizeFitter fitter = this.layoutGroup.GetComponent<ContentSizeFitter>();
+				if (fitter != null)
 				{
-					component2.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
+					fitter.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
 				}
-				RectTransform rectTransform2 = this.layoutGroup.transform as RectTransform;
-				rectTransform2.anchorMin = rectTransform2.anchorMin.SetY(0f);
-				rectTransform2.anchorMax = rectTransform2.anchorMax.SetY(1f);
-				rectTransform2.offsetMin = rectTransform2.offsetMin.SetY(0f);
-				rectTransform2.offsetMax = rectTransform2.offsetMax.SetY(0f);
+				RectTransform rectTransform = this.layoutGroup.transform as RectTransform;
+				rectTransform.anchorMin = rectTransform.anchorMin.SetY(0f);
+				rectTransform.anchorMax = rectTransform.anchorMax.SetY(1f);
+				rectTransform.offsetMin = rectTransform.offsetMin.SetY(0f);
+				rectTransform.offsetMax = rectTransform.offsetMax.SetY(0f);
 			}
 		}
 
@@ -421,8 +398,7 @@ namespace DRABELIA
 			{
 				// Spacing enters the cell-size formula once per gap between cells, hence the
 				// recompute when it changes.
-				bool flag = !this.layoutGroup.spacing.Approximately(value);
-				if (flag)
+				if (!this.layoutGroup.spacing.Approximately(value))
 				{
 					this.layoutGroup.spacing = value;
 					this.AutoSetCellSize();
@@ -439,25 +415,20 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this.layoutGroup.constraint != GridLayoutGroup.Constraint.FixedColumnCount;
-				int result;
-				if (flag)
+				if (this.layoutGroup.constraint != GridLayoutGroup.Constraint.FixedColumnCount)
 				{
-					result = 0;
+					return 0;
 				}
 				else
 				{
-					result = this.layoutGroup.constraintCount;
+					return this.layoutGroup.constraintCount;
 				}
-				return result;
 			}
 			set
 			{
-				bool flag = this.columnCount == value;
-				if (!flag)
+				if (this.columnCount != value)
 				{
-					bool flag2 = value > 0;
-					if (flag2)
+					if (value > 0)
 					{
 						this.layoutGroup.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
 						this.layoutGroup.constraintCount = value;
@@ -465,8 +436,7 @@ namespace DRABELIA
 					}
 					else
 					{
-						bool flag3 = this.layoutGroup.constraint == GridLayoutGroup.Constraint.FixedColumnCount;
-						if (flag3)
+						if (this.layoutGroup.constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 						{
 							this.layoutGroup.constraint = GridLayoutGroup.Constraint.Flexible;
 						}
@@ -483,25 +453,20 @@ namespace DRABELIA
 		{
 			get
 			{
-				bool flag = this.layoutGroup.constraint != GridLayoutGroup.Constraint.FixedRowCount;
-				int result;
-				if (flag)
+				if (this.layoutGroup.constraint != GridLayoutGroup.Constraint.FixedRowCount)
 				{
-					result = 0;
+					return 0;
 				}
 				else
 				{
-					result = this.layoutGroup.constraintCount;
+					return this.layoutGroup.constraintCount;
 				}
-				return result;
 			}
 			set
 			{
-				bool flag = this.rowCount == value;
-				if (!flag)
+				if (this.rowCount != value)
 				{
-					bool flag2 = value > 0;
-					if (flag2)
+					if (value > 0)
 					{
 						this.layoutGroup.constraint = GridLayoutGroup.Constraint.FixedRowCount;
 						this.layoutGroup.constraintCount = value;
@@ -509,8 +474,7 @@ namespace DRABELIA
 					}
 					else
 					{
-						bool flag3 = this.layoutGroup.constraint == GridLayoutGroup.Constraint.FixedRowCount;
-						if (flag3)
+						if (this.layoutGroup.constraint == GridLayoutGroup.Constraint.FixedRowCount)
 						{
 							this.layoutGroup.constraint = GridLayoutGroup.Constraint.Flexible;
 						}
@@ -527,24 +491,19 @@ namespace DRABELIA
 		/// </summary>
 		private void AutoSetCellSize()
 		{
-			bool isLoop = this.isLoop;
-			if (!isLoop)
+			if (!this.isLoop)
 			{
-				bool flag = this.columnCount > 0;
-				if (flag)
+				if (this.columnCount > 0)
 				{
-					Vector2 uisize = (this.layoutGroup.transform.parent as RectTransform).GetUISize();
-					float num = uisize.AddX((float)(-(float)this.layoutLeftPadding) - this.layoutRightPadding).x;
-					this.layoutGroup.cellSize = this.layoutGroup.cellSize.SetX((num - (float)(this.columnCount - 1) * this.spacing.x) / (float)this.columnCount);
+					float targetWidth = (this.layoutGroup.transform.parent as RectTransform).GetUISize().AddX(-this.layoutLeftPadding - this.layoutRightPadding).x;
+					this.layoutGroup.cellSize = this.layoutGroup.cellSize.SetX((targetWidth - (this.columnCount - 1) * this.spacing.x) / this.columnCount);
 				}
 				else
 				{
-					bool flag2 = this.rowCount > 0;
-					if (flag2)
+					if (this.rowCount > 0)
 					{
-						Vector2 uisize2 = (this.layoutGroup.transform.parent as RectTransform).GetUISize();
-						float num2 = uisize2.AddY((float)(-(float)this.layoutUpPadding) - this.layoutDownPadding).y;
-						this.layoutGroup.cellSize = this.layoutGroup.cellSize.SetY((num2 - (float)(this.rowCount - 1) * this.spacing.y) / (float)this.rowCount);
+						float targetHeight = (this.layoutGroup.transform.parent as RectTransform).GetUISize().AddY(-this.layoutUpPadding - this.layoutDownPadding).y;
+						this.layoutGroup.cellSize = this.layoutGroup.cellSize.SetY((targetHeight - (this.rowCount - 1) * this.spacing.y) / this.rowCount);
 					}
 				}
 			}
@@ -556,8 +515,7 @@ namespace DRABELIA
 		/// </summary>
 		public void SetCellSizeToListItemOrigin()
 		{
-			bool flag = this.listItem != null && this.listItem.GetComponent<RectTransform>() != null;
-			if (flag)
+			if (this.listItem != null && this.listItem.GetComponent<RectTransform>() != null)
 			{
 				this.layoutGroup.cellSize = this.listItem.GetComponent<RectTransform>().sizeDelta;
 			}
@@ -570,17 +528,14 @@ namespace DRABELIA
 		/// </summary>
 		public GameObject GetItem(int idx)
 		{
-			bool flag = idx < 0 || idx >= this.layoutGroup.transform.childCount;
-			GameObject result;
-			if (flag)
+			if (idx < 0 || idx >= this.layoutGroup.transform.childCount)
 			{
-				result = null;
+				return null;
 			}
 			else
 			{
-				result = this.layoutGroup.transform.GetChild(idx).gameObject;
+				return this.layoutGroup.transform.GetChild(idx).gameObject;
 			}
-			return result;
 		}
 
 		public void MoveToIndex(int index, float speed = 1000f)
@@ -602,31 +557,27 @@ namespace DRABELIA
 		{
 			// The offset is kept only when exactly one scroll direction is enabled; otherwise it
 			// becomes 0.
-			bool flag = base.GetComponent<LoopScrollRect>().horizontal != base.GetComponent<LoopScrollRect>().vertical;
-			if (flag)
+			if (base.GetComponent<LoopScrollRect>().horizontal != base.GetComponent<LoopScrollRect>().vertical)
 			{
 				// With a positive offset and a cell template, the visible count is ceil(viewport
 				// size / cell size) along the scroll axis, and the offset is capped at itemCount
 				// minus that count so the last screen stays full. A 600 viewport with 140 cells
 				// shows 5, so with 20 items an offset of 18 becomes 15; if there are fewer items
 				// than visible cells, the offset is left unchanged.
-				bool flag2 = offset > 0 && base.GetComponent<LoopScrollRect>().Cell != null;
-				if (flag2)
+				if (offset > 0 && base.GetComponent<LoopScrollRect>().Cell != null)
 				{
-					int num = 0;
-					bool horizontal = base.GetComponent<LoopScrollRect>().horizontal;
-					if (horizontal)
+					int visibleCount = 0;
+					if (base.GetComponent<LoopScrollRect>().horizontal)
 					{
-						num = Mathf.CeilToInt(this.viewport.GetComponent<RectTransform>().GetUISize().x / base.GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>().GetUISize().x);
+						visibleCount = Mathf.CeilToInt(this.viewport.GetComponent<RectTransform>().GetUISize().x / base.GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>().GetUISize().x);
 					}
 					else
 					{
-						num = Mathf.CeilToInt(this.viewport.GetComponent<RectTransform>().GetUISize().y / base.GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>().GetUISize().y);
+						visibleCount = Mathf.CeilToInt(this.viewport.GetComponent<RectTransform>().GetUISize().y / base.GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>().GetUISize().y);
 					}
-					bool flag3 = this.itemCount - num >= 0;
-					if (flag3)
+					if (this.itemCount - visibleCount >= 0)
 					{
-						offset = ((offset > this.itemCount - num) ? (this.itemCount - num) : offset);
+						offset = offset > this.itemCount - visibleCount ? this.itemCount - visibleCount : offset;
 					}
 				}
 			}
@@ -649,23 +600,17 @@ namespace DRABELIA
 		/// </summary>
 		public override void FillContent()
 		{
-			bool isLoop = this.isLoop;
-			if (isLoop)
+			if (this.isLoop)
 			{
-				bool flag = this.listItem != null;
-				if (flag)
+				if (this.listItem != null)
 				{
 					this.scrollRect.Cell = this.listItem;
 				}
 				else
 				{
-					bool flag2 = this.scrollRect.Cell == null;
-					if (flag2)
+					if (this.scrollRect.Cell == null)
 					{
-						Debug.LogErrorFormat("{0}未设置初始列表项", new object[]
-						{
-							base.gameObject.name
-						});
+						Debug.LogErrorFormat("{0}未设置初始列表项", base.gameObject.name);
 					}
 				}
 			}

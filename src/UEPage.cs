@@ -42,26 +42,22 @@ namespace DRABELIA
 		{
 			this._canvas = base.gameObject.GetOrAddComponent<Canvas>();
 			base.gameObject.GetOrAddComponent<GraphicRaycaster>();
-			bool overrideSorting = this._canvas.overrideSorting;
-			int result;
-			if (overrideSorting)
+			if (this._canvas.overrideSorting)
 			{
-				result = this._canvas.sortingOrder;
+				return this._canvas.sortingOrder;
 			}
 			else
 			{
-				Canvas componentInParent = base.transform.parent != null ? base.transform.parent.GetComponentInParent<Canvas>() : null;
-				bool flag = componentInParent != null;
-				if (flag)
+				Canvas parentCanvas = base.transform.parent != null ? base.transform.parent.GetComponentInParent<Canvas>() : null;
+				if (parentCanvas != null)
 				{
-					result = componentInParent.sortingOrder;
+					return parentCanvas.sortingOrder;
 				}
 				else
 				{
-					result = 0;
+					return 0;
 				}
 			}
-			return result;
 		}
 
 		public override void FillContent()
