@@ -106,13 +106,13 @@ namespace DRABELIA
 
 		private void AdjustSortingOrder()
 		{
-			Canvas componentInParent = base.GetComponentInParent<Canvas>();
-			if (componentInParent != null)
+			Canvas parentCanvas = base.GetComponentInParent<Canvas>();
+			if (parentCanvas != null)
 			{
 				this._canvas = base.gameObject.AddComponent<Canvas>();
 				base.gameObject.GetOrAddComponent<GraphicRaycaster>();
 				this._canvas.overrideSorting = true;
-				this._canvas.sortingOrder = componentInParent.sortingOrder + this.orderAdjust;
+				this._canvas.sortingOrder = parentCanvas.sortingOrder + this.orderAdjust;
 			}
 		}
 
@@ -129,14 +129,13 @@ namespace DRABELIA
 
 		private void SetGrayWithChildrens(bool bGrey, bool BGrayWithChildren)
 		{
-			UEElement[] componentsInChildren = base.GetComponentsInChildren<UEElement>(true);
-			foreach (UEElement uelement in componentsInChildren)
+			foreach (UEElement element in base.GetComponentsInChildren<UEElement>(true))
 			{
-				if (!(uelement == this))
+				if (element != this)
 				{
-					uelement._BGrayByParent = BGrayWithChildren;
-					uelement._BParentGray = bGrey;
-					uelement.SetElementGray(uelement.isGray);
+					element._BGrayByParent = BGrayWithChildren;
+					element._BParentGray = bGrey;
+					element.SetElementGray(element.isGray);
 				}
 			}
 		}
@@ -145,14 +144,14 @@ namespace DRABELIA
 		{
 			if (base.GetComponent<Image>() != null || base.GetComponent<RawImage>() != null)
 			{
-				MaskableGraphic component = base.GetComponent<MaskableGraphic>();
-				if (component == null)
+				MaskableGraphic graphic = base.GetComponent<MaskableGraphic>();
+				if (graphic == null)
 				{
 					return;
 				}
-				if (bGrey && component.material != this._imageGreyMaterial)
+				if (bGrey && graphic.material != this._imageGreyMaterial)
 				{
-					this._oriImageMaterial = component.material;
+					this._oriImageMaterial = graphic.material;
 				}
 				if (bGrey)
 				{
@@ -160,22 +159,22 @@ namespace DRABELIA
 					{
 						this._imageGreyMaterial = UECacheTool.Instance().getGreyMaterial();
 					}
-					component.material = this._imageGreyMaterial;
-					component.SetAllDirty();
+					graphic.material = this._imageGreyMaterial;
+					graphic.SetAllDirty();
 					return;
 				}
 				if (this._oriImageMaterial != null)
 				{
-					component.material = this._oriImageMaterial;
-					component.SetAllDirty();
+					graphic.material = this._oriImageMaterial;
+					graphic.SetAllDirty();
 				}
 			}
 		}
 
 		public Color GetGrayColor(Color inColor)
 		{
-			float num = inColor.r * 0.299f + inColor.g * 0.587f + inColor.b * 0.114f;
-			return new Color(num, num, num, inColor.a);
+			float gray = inColor.r * 0.299f + inColor.g * 0.587f + inColor.b * 0.114f;
+			return new Color(gray, gray, gray, inColor.a);
 		}
 
 		[SerializeField]
@@ -243,15 +242,15 @@ namespace DRABELIA
 
 		public virtual void RemoveClickAction(UnityAction<GameObject> action)
 		{
-			UnityAction<BaseEventData> unityAction = this.GetBaseEventDataAction(action);
-			base.gameObject.GetOrAddComponent<UEClickHandler>().clickEvent.RemoveListener(unityAction);
+			UnityAction<BaseEventData> baseEventDataAction = this.GetBaseEventDataAction(action);
+			base.gameObject.GetOrAddComponent<UEClickHandler>().clickEvent.RemoveListener(baseEventDataAction);
 		}
 
 		public virtual void AddClickAction(UnityAction action)
 		{
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.onClick.RemoveListener(action);
-			orAddComponent.onClick.AddListener(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.onClick.RemoveListener(action);
+			clickHandler.onClick.AddListener(action);
 		}
 
 		public virtual void RemoveClickAction(UnityAction action)
@@ -261,9 +260,9 @@ namespace DRABELIA
 
 		public void AddClickAction(UnityAction<BaseEventData> action)
 		{
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.clickEvent.RemoveListener(action);
-			orAddComponent.clickEvent.AddListener(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.clickEvent.RemoveListener(action);
+			clickHandler.clickEvent.AddListener(action);
 		}
 
 		public virtual void RemoveClickAction(UnityAction<BaseEventData> action)
@@ -274,36 +273,36 @@ namespace DRABELIA
 		public void AddLongPressAction(UnityAction action, float intervalTime = 0.5f, bool isOnceAction = false)
 		{
 			this.RemoveLongPressAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.AddLongPressAction(action, intervalTime, isOnceAction);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.AddLongPressAction(action, intervalTime, isOnceAction);
 		}
 
 		public void RemoveLongPressAction(UnityAction action)
 		{
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.RemoveLongPressAction(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.RemoveLongPressAction(action);
 		}
 
 		public void AddPointerDownAction(UnityAction<GameObject> action)
 		{
 			this.RemovePointerDownAction(action);
 			UnityAction<BaseEventData> baseEventDataAction = this.GetBaseEventDataAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.downEvent.AddListener(baseEventDataAction);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.downEvent.AddListener(baseEventDataAction);
 		}
 
 		public void RemovePointerDownAction(UnityAction<GameObject> action)
 		{
 			UnityAction<BaseEventData> baseEventDataAction = this.GetBaseEventDataAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.downEvent.RemoveListener(baseEventDataAction);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.downEvent.RemoveListener(baseEventDataAction);
 		}
 
 		public void AddPointerDownAction(UnityAction action)
 		{
 			this.RemovePointerDownAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.downEvent.AddListener(this.GetBaseEventDataAction(action));
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.downEvent.AddListener(this.GetBaseEventDataAction(action));
 		}
 
 		public void RemovePointerDownAction(UnityAction action)
@@ -314,8 +313,8 @@ namespace DRABELIA
 		public void AddPointerDownAction(UnityAction<BaseEventData> action)
 		{
 			this.RemovePointerDownAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.downEvent.AddListener(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.downEvent.AddListener(action);
 		}
 
 		public void RemovePointerDownAction(UnityAction<BaseEventData> action)
@@ -326,23 +325,23 @@ namespace DRABELIA
 		public void AddPointerUpAction(UnityAction<GameObject> action)
 		{
 			this.RemovePointerUpAction(action);
-			UnityAction<BaseEventData> action2 = this.GetBaseEventDataAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.upEvent.AddListener(action2);
+			UnityAction<BaseEventData> baseEventDataAction = this.GetBaseEventDataAction(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.upEvent.AddListener(baseEventDataAction);
 		}
 
 		public void RemovePointerUpAction(UnityAction<GameObject> action)
 		{
-			UnityAction<BaseEventData> action2 = this.GetBaseEventDataAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.upEvent.RemoveListener(action2);
+			UnityAction<BaseEventData> baseEventDataAction = this.GetBaseEventDataAction(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.upEvent.RemoveListener(baseEventDataAction);
 		}
 
 		public void AddPointerUpAction(UnityAction action)
 		{
 			this.RemovePointerUpAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.upEvent.AddListener(this.GetBaseEventDataAction(action));
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.upEvent.AddListener(this.GetBaseEventDataAction(action));
 		}
 
 		public void RemovePointerUpAction(UnityAction action)
@@ -353,8 +352,8 @@ namespace DRABELIA
 		public void AddPointerUpAction(UnityAction<BaseEventData> action)
 		{
 			this.RemovePointerUpAction(action);
-			UEClickHandler orAddComponent = base.gameObject.GetOrAddComponent<UEClickHandler>();
-			orAddComponent.upEvent.AddListener(action);
+			UEClickHandler clickHandler = base.gameObject.GetOrAddComponent<UEClickHandler>();
+			clickHandler.upEvent.AddListener(action);
 		}
 
 		public void RemovePointerUpAction(UnityAction<BaseEventData> action)
