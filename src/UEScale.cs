@@ -41,7 +41,7 @@ namespace DRABELIA
 
 		private bool mStarted;
 
-		Vector4 initPos = Vector4.zero;
+		Vector4 initPadding = Vector4.zero;
 
 		Vector4 newPadding = Vector4.zero;
 
@@ -84,7 +84,7 @@ namespace DRABELIA
 					// the already widened padding as its base.
 					if (!bSet)
 					{
-						initPos = btn.targetGraphic.raycastPadding;
+						initPadding = btn.targetGraphic.raycastPadding;
 						bSet = true;
 					}
 
@@ -96,7 +96,7 @@ namespace DRABELIA
 					float xFactor = (1 - pressed.x) / pressed.x;
 					float yFactor = (1 - pressed.y) / pressed.y;
 					Vector4 resizeValue = new Vector4(-1 * sizeVector.x / 2 * xFactor, -1 * sizeVector.y / 2 * yFactor, -1 * sizeVector.x / 2 * xFactor, -1 * sizeVector.y / 2 * yFactor);
-					newPadding = resizeValue + (new Vector4(initPos.x * (1 + xFactor), initPos.y * (1 + yFactor), initPos.z * (1 + xFactor), initPos.w * (1 + yFactor)));
+					newPadding = resizeValue + (new Vector4(initPadding.x * (1 + xFactor), initPadding.y * (1 + yFactor), initPadding.z * (1 + xFactor), initPadding.w * (1 + yFactor)));
 				}
 				if (!mStarted) Start();
 				// The widened padding is written while the shrink tween runs, and restoring it
@@ -129,7 +129,7 @@ namespace DRABELIA
 					{
 						if (this.btn != null)
 						{
-							btn.targetGraphic.raycastPadding = initPos;
+							btn.targetGraphic.raycastPadding = initPadding;
 						}
 					};
 				return;
@@ -150,7 +150,7 @@ namespace DRABELIA
 				this.tweenTarget.localScale = mScale;
 				if (this.btn != null)
 				{
-					btn.targetGraphic.raycastPadding = initPos;
+					btn.targetGraphic.raycastPadding = initPadding;
 				}
 			}
 		}

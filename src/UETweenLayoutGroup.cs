@@ -104,15 +104,15 @@ namespace DRABELIA
 		/// </summary>
 		/// <param name="go">目标物体</param>
 		/// <param name="duration">时间</param>
-		/// <param name="pos">移动位置</param>
+		/// <param name="padding">目標padding</param>
 		/// <returns></returns>
-		static public UETweenLayoutGroup Begin(GameObject go, float duration, RectOffset pos)
+		static public UETweenLayoutGroup Begin(GameObject go, float duration, RectOffset padding)
 		{
 			UETweenLayoutGroup comp = UETweener.Begin<UETweenLayoutGroup>(go, duration);
 			// from captures the padding at the moment of the call, so the tween starts from the
 			// layout's present state.
 			comp.from = comp.value;
-			comp.to = pos;
+			comp.to = padding;
 
 			// A zero or negative duration jumps straight to the end value and disables the
 			// component so it stops updating.

@@ -73,11 +73,11 @@ namespace DRABELIA
         /// Start the tweening operation.
         /// </summary>
 
-        static public UETweenScale Begin(GameObject go, float duration, Vector3 pos)
+        static public UETweenScale Begin(GameObject go, float duration, Vector3 scale)
         {
             UETweenScale comp = UETweener.Begin<UETweenScale>(go, duration, 0f);
             comp.from = comp.value;
-            comp.to = pos;
+            comp.to = scale;
 
             if (duration <= 0f)
             {
@@ -87,12 +87,12 @@ namespace DRABELIA
             return comp;
         }
 
-        static public UETweenScale Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
+        static public UETweenScale Begin(GameObject go, float duration, Vector3 scale, bool worldSpace)
         {
             UETweenScale comp = UETweener.Begin<UETweenScale>(go, duration, 0f);
             comp.worldSpace = worldSpace;
             comp.from = comp.value;
-            comp.to = pos;
+            comp.to = scale;
 
             if (duration <= 0f)
             {

@@ -92,16 +92,15 @@ namespace DRABELIA {
 		/// </summary>
 		/// <param name="go">目标物体</param>
 		/// <param name="duration">时间</param>
-		/// <param name="alpha">透明度</param>
+		/// <param name="value">目标值</param>
 		/// <param name="delay">延时</param>
 		/// <returns></returns>
-		static public UETweenSlider Begin(GameObject go, float duration, float alpha, float delay = 0f)
+		static public UETweenSlider Begin(GameObject go, float duration, float value, float delay = 0f)
 		{
-			// The alpha parameter is used as the slider's target value, and from is read from the
-			// slider when Begin is called.
+			// from is read from the slider when Begin is called.
 			UETweenSlider comp = UETweener.Begin<UETweenSlider>(go, duration, delay);
 			comp.from = comp.value;
-			comp.to = alpha;
+			comp.to = value;
 
 			// A zero or negative duration jumps to the end value and disables the component.
 			if (duration <= 0f)

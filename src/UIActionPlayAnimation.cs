@@ -103,7 +103,7 @@ namespace DRABELIA
         private Color oriValueColor;
         private float oriValueFloat;
         private string oriValueString;
-        private int orioptionalInt0;
+        private int oriValueInt;
         public UIActionPlayAnimation(GameObject go) : base(go)
         {
             onComplete.RemoveAllListeners();
@@ -203,13 +203,13 @@ namespace DRABELIA
                 case UEAnimationType.TextNum:
                     if (actionGo.HasComponent<Text>())
                     {
-                        orioptionalInt0 = Int32.Parse(actionGo.GetComponent<Text>().text);
+                        oriValueInt = Int32.Parse(actionGo.GetComponent<Text>().text);
                         tween = DOTween.To(
                             (a) =>
                             {
                                 int tmpInt = Mathf.FloorToInt(a);
                                 actionGo.GetComponent<Text>().text = tmpInt.ToString();
-                            }, orioptionalInt0, optionalInt0, duration);
+                            }, oriValueInt, optionalInt0, duration);
                     }
                     break;
                 case UEAnimationType.ShakePosition:
@@ -302,7 +302,7 @@ namespace DRABELIA
                     }
                     break;
                 case UEAnimationType.TextNum:
-                    if (actionGo.HasComponent<Text>()) actionGo.GetComponent<Text>().text = orioptionalInt0.ToString();
+                    if (actionGo.HasComponent<Text>()) actionGo.GetComponent<Text>().text = oriValueInt.ToString();
                     break;
                 case UEAnimationType.Slider:
                     Slider slider;

@@ -483,7 +483,7 @@ namespace DRABELIA
         /// </summary>
         public static Sprite CreateSprite(this Texture2D texture)
         {
-            var rect = new Rect(0, 0, (float)texture.width, (float)texture.height);
+            var rect = new Rect(0, 0, texture.width, texture.height);
             return Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
         }
         #endregion
