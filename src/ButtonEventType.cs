@@ -10,8 +10,6 @@ using UnityEngine.EventSystems;
 
 namespace DRABELIA
 {
-    //Button control
-
     public enum ButtonEventType
     {
         ClickAction = 0,

@@ -10,8 +10,6 @@ using TMPro;
 
 namespace DRABELIA
 {
-    //Animation
-
     [DoNotObfuscateUGUI]
     public enum AnimationOrTweenDirection
     {

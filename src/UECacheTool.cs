@@ -6,8 +6,6 @@ using UnityEngine;
 
 namespace DRABELIA
 {
-    //Cache tool
-
     public class UECacheTool
     {
         private static UECacheTool m_tSingleton;

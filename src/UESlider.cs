@@ -9,8 +9,6 @@ using UnityEngine.Events;
 
 namespace DRABELIA
 {
-    //Slider control
-
     [RequireComponent(typeof(Slider))]
     public class UESlider : UEElement
     {

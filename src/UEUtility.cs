@@ -15,8 +15,6 @@ using DG.Tweening.Plugins.Options;
 
 namespace DRABELIA
 {
-    //common utility
-
     public static class UEUtility
     {
         /// <summary>
