@@ -328,8 +328,8 @@ public class UIActionData
     public Vector3 beginValueV3;
     public Vector3 endValueV3;
     public Vector2 endValueV2;
-    public Color beginValueColor = new Color(1,1,1,1);
-    public Color endValueColor = new Color(1, 1, 1, 1);
+    public Color beginValueColor = Color.white;
+    public Color endValueColor = Color.white;
 
     public string endValueString = "";
     [NonSerialized]

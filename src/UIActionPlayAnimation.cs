@@ -82,7 +82,7 @@ namespace DRABELIA
         public Vector3 endValueV3;
         public Vector2 endValueV2;
         public Color beginValueColor;
-        public Color endValueColor = new Color(1, 1, 1, 1);
+        public Color endValueColor = Color.white;
         public Transform endValueTransform;
         public string endValueString = "";
         public Rect endValueRect = new Rect(0, 0, 0, 0);
